@@ -956,7 +956,7 @@ public class AIScript : MonoBehaviour
         // that relies on further updates.
         if (Vector3.Distance(_transform.position, escLoc.position) < range)
         {
-            RelayEvents.RelayEnemyRemoved(RelayEvents.CurrentEvent.EnemyEscaped, _transform, 0);
+            RelayEvents.RelayEnemyRemoved(RelayEvents.CurrentEvent.ReachedEndPoint, _transform, 0);
 
             Destroy(gameObject);
             delFunc = null;

@@ -520,7 +520,7 @@ public abstract class LEVELCNTRL : MonoBehaviour
 		}
 	}
 
-	protected IEnumerator CreateEnemy(int type, float delay, int weap = 0, float weapspeed = 0f, float shootRange = 0f, int accuracy = 0)
+	protected IEnumerator CreateEnemy(int type, float delay = 0f, int weap = 0, float weapspeed = 0f, float shootRange = 0f, int accuracy = 0)
 	{
 		yield return new WaitForSeconds(delay);
 		GameObject newEnemy;

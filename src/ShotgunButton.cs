@@ -8,8 +8,8 @@ public class ShotGunButton : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		// The scene needs an object named PlayerShot that has a PlayerShoot component.
-		_pShoot = GameObject.Find("PlayerShot").GetComponent<PlayerShoot>();
+		// The scene needs an object named Player that has a PlayerShoot component.
+		_pShoot = GameObject.Find("Player").GetComponent<PlayerShoot>();
 
 	}
 	

@@ -1,0 +1,87 @@
+using UnityEngine;
+
+//the player's guns: the fire button shoots from the main camera, the grenade button throws a grenade
+public class PlayerShoot : MonoBehaviour
+{
+	public enum Gun { sniper, ak47, shotGun };
+	public Gun _gun = Gun.sniper;
+
+	public int sniperTotAmmo = 30;
+	public int ak47TotAmmo = 0;
+	public int shotgunTotAmmo = 0;
+	public int grenadeAmmo = 0;
+	public float sniperDamage = 10f, ak47Damage = 4f, shotgunDamage = 6f;
+	public float range = 500f;
+	public GameObject grenade;
+	public float grenadeFuse = 2f, throwForce = 10f;
+
+	[HideInInspector]
+	public int shotsFired;
+	[HideInInspector]
+	public int shotsHit;
+	[HideInInspector]
+	public int shotsMissed;
+
+	public void Shoot()
+	{
+		if (!enabled || !SpendRound())
+			return;
+		shotsFired++;
+		Transform cam = Camera.main.transform;
+		RaycastHit hit;
+		if (Physics.Raycast(cam.position, cam.forward, out hit, range))
+		{
+			RelayEvents.RelayShotHit(hit.point);
+			if (hit.collider.gameObject.layer == 14)
+			{
+				shotsHit++;
+				hit.transform.root.GetComponent<BPHealthZpmbie>().DecreaseHealth(Damage(), hit.transform, 1f, cam.forward, 1);
+				return;
+			}
+		}
+		shotsMissed++;
+	}
+
+	bool SpendRound()
+	{
+		switch (_gun)
+		{
+			case Gun.ak47:
+				if (ak47TotAmmo <= 0) return false;
+				ak47TotAmmo--;
+				return true;
+			case Gun.shotGun:
+				if (shotgunTotAmmo <= 0) return false;
+				shotgunTotAmmo--;
+				return true;
+			default:
+				if (sniperTotAmmo <= 0) return false;
+				sniperTotAmmo--;
+				return true;
+		}
+	}
+
+	float Damage()
+	{
+		switch (_gun)
+		{
+			case Gun.ak47:
+				return ak47Damage;
+			case Gun.shotGun:
+				return shotgunDamage;
+			default:
+				return sniperDamage;
+		}
+	}
+
+	public void ThrowGrenade()
+	{
+		if (!enabled || grenadeAmmo <= 0)
+			return;
+		grenadeAmmo--;
+		Transform cam = Camera.main.transform;
+		GameObject g = Instantiate(grenade, cam.position + cam.forward, cam.rotation) as GameObject;
+		g.GetComponent<Rigidbody>().AddForce(cam.forward * throwForce, ForceMode.VelocityChange);
+		g.GetComponent<GrenadeExp>().Invoke("Explode", grenadeFuse);
+	}
+}

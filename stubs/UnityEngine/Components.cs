@@ -1,0 +1,99 @@
+// Stand-in for Unity's built-in components with no device behind them: Animator (parameters kept), Animation,
+// AudioSource and AudioClip (no sound), ParticleSystem, Renderer and Material, Camera, textures and styles.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
+        public float speed = 1;
+
+        public void SetBool(string name, bool value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
+        public void SetTrigger(string name) => parameters[name] = true;
+        public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
+    }
+
+    public class Animation : Behaviour
+    {
+        public bool isPlaying;
+        public bool Play() { isPlaying = true; return true; }
+    }
+
+    public class AudioClip : Object
+    {
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public bool isPlaying;
+        /// <summary>The clip last started, since nothing can be heard here.</summary>
+        public AudioClip lastPlayed;
+
+        public void Play() { isPlaying = true; lastPlayed = clip; }
+        public void Stop() => isPlaying = false;
+        public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
+    }
+
+    public class ParticleSystem : Component
+    {
+        public int emitted;
+        public void Emit(int count) => emitted += count;
+    }
+
+    public class Material : Object
+    {
+        public Color color = Color.white;
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        Material instance;
+        public Material material { get => instance ??= new Material { name = gameObject.name + " (Instance)" }; set => instance = value; }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60;
+        public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
+    }
+
+    public class Texture2D : Object { }
+    public class GUIStyle { }
+}
+
+namespace UnityEngine.UI
+{
+    public class Text : MonoBehaviour
+    {
+        public string text = "";
+    }
+
+    public class Slider : MonoBehaviour
+    {
+        public float value = 1, minValue = 0, maxValue = 1;
+    }
+
+    public class Button : MonoBehaviour
+    {
+        public bool interactable = true;
+    }
+}
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.MonoBehaviour
+    {
+        public string text = "";
+    }
+}
