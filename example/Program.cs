@@ -36,11 +36,14 @@ public static class Program
         switch (w[0])
         {
             case "run": Run(float.Parse(w[1], CultureInfo.InvariantCulture)); break;
-            case "send": Send(w[1], w[2], w.Length > 3 ? string.Join(" ", w.Skip(3)) : null); break;
+            case "send":
+                int n = NameLength(w, 1);
+                Send(string.Join(" ", w.Skip(1).Take(n)), w[1 + n], w.Length > 2 + n ? string.Join(" ", w.Skip(2 + n)) : null);
+                break;
             case "touch": Touch(int.Parse(w[1]), w[2], float.Parse(w[3], CultureInfo.InvariantCulture), float.Parse(w[4], CultureInfo.InvariantCulture)); break;
-            case "aim": Aim(w[1]); break;
+            case "aim": Aim(string.Join(" ", w.Skip(1))); break;
             case "list": List(w.Length > 1 ? w[1] : null); break;
-            case "show": Show(w[1]); break;
+            case "show": Show(string.Join(" ", w.Skip(1))); break;
             case "prefs": foreach (var kv in PlayerPrefs.All) Console.WriteLine(kv.Key + " = " + kv.Value); break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
         }
@@ -54,6 +57,14 @@ public static class Program
             pendingTouches.Clear();
             EngineHost.Frame(FrameTime);
         }
+    }
+
+    /// <summary>How many words from start name an object: the longest run that does, one word if none does.</summary>
+    static int NameLength(string[] w, int start)
+    {
+        for (int n = w.Length - start - 1; n > 1; n--)
+            if (EngineHost.SceneObjects().Any(g => g.name == string.Join(" ", w.Skip(start).Take(n)))) return n;
+        return 1;
     }
 
     /// <summary>An instance id from list, or a name (inactive objects too, active ones first).</summary>
@@ -124,8 +135,8 @@ public static class Program
     static string Describe(object v) => v switch
     {
         null => "null",
-        GameObject g => g ? g.name : "null",
-        Component c => c ? c.gameObject.name : "null",
+        UnityEngine.Object o => o ? o.name : "null",
+        LayerMask m => m.value.ToString(),
         System.Collections.IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}",
         System.Collections.IList l => "[" + string.Join(", ", l.Cast<object>().Select(Describe)) + "]",
         _ => v.ToString(),

@@ -71,7 +71,7 @@ namespace UnityEngine
     {
         static void Write(string prefix, string message, string stack, LogType type)
         {
-            Console.WriteLine(prefix + message);
+            Console.WriteLine(prefix + message + (Environment.GetEnvironmentVariable("STACK") != null && stack != "" ? "\n" + stack : ""));
             Application.RaiseLog(message, stack, type);
         }
         public static void Log(object message) => Write("", message?.ToString() ?? "Null", "", LogType.Log);
