@@ -212,8 +212,9 @@ public static class Scenes
         Obj("Camera_stats_place", position: new Vector3(0, 20, -20));
         var trees = Obj("TREES").transform;
         foreach (var t in Ring("Tree", 6, 25, null, trees)) t.gameObject.layer = TreeLayer;
-        Box("Wall", new Vector3(15, 1.5f, 0), new Vector3(2, 3, 12));
-        Box("Wall", new Vector3(-15, 1.5f, 10), new Vector3(12, 3, 2));
+        // Between the lines from the player to the spawn points, so every spawn point is in sight of the player.
+        Box("Wall", new Vector3(5.7f, 1.5f, 13.9f), new Vector3(3, 3, 3));
+        Box("Wall", new Vector3(-13.9f, 1.5f, -5.7f), new Vector3(3, 3, 3));
         Ring("SpawnPoint", 8, 40, "Respawn");
         Ring("Escape", 2, 60, "wpEscape");
         Nodes();
@@ -235,7 +236,7 @@ public static class Scenes
             With<BoxCollider>(friendBody, b => { b.center = new Vector3(0, 1, 0); b.size = new Vector3(0.8f, 2, 0.8f); });
             With<AICivilian>(friendBody);
             var routeRoot = Obj("Route").transform;
-            var waypoints = route.Select((n, i) => Obj(n.ToString(), routeRoot, new Vector3(3, 0, 3 + 4 * (i + 1))).transform).ToArray();
+            var waypoints = route.Select(n => Obj(n.ToString(), routeRoot, new Vector3(3, 0, 3 + 4 * n)).transform).ToArray();
             With<AIProtector>(friendBody, p => { p.route = waypoints; p.enabled = controller != typeof(City_Level1); });
             targets.Add(friendBody);
         }

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-//hands out zombies, boxes and effects. Zombies of each type are made ready at the scene's start, so one that is
-//handed out has already started
+//hands out zombies, boxes and effects. Zombies of each type are made ready ahead, so one that is handed out has
+//already started
 public class ObjectPoolController : MonoBehaviour
 {
 	static ObjectPoolController instance;
@@ -18,41 +18,57 @@ public class ObjectPoolController : MonoBehaviour
 	}
 
 	public GameObject[] zombieTypes;
-	public int readyPerType = 8;
+	public int readyPerType = 4;
 	public GameObject ammobox, grenadebox, bulletLineEnemy, gunBlood;
 	public float effectTime = 1f;
 
 	List<GameObject>[] ready;
+	readonly List<GameObject> starting = new List<GameObject>();
 	readonly Dictionary<GameObject, int> typeOf = new Dictionary<GameObject, int>();
-	bool parked;
+	readonly Dictionary<GameObject, int> madeInFrame = new Dictionary<GameObject, int>();
 
 	void Awake()
 	{
 		ready = new List<GameObject>[zombieTypes.Length];
 		for (int type = 0; type < zombieTypes.Length; type++)
-		{
 			ready[type] = new List<GameObject>();
-			for (int i = 0; i < readyPerType; i++)
-				ready[type].Add(MakeZombie(type));
-		}
+		TopUp();
 	}
 
 	GameObject MakeZombie(int type)
 	{
 		GameObject z = Instantiate(zombieTypes[type], transform.position, Quaternion.identity) as GameObject;
 		typeOf[z] = type;
+		madeInFrame[z] = Time.frameCount;
 		return z;
 	}
 
-	// The ready zombies stay active until their Start has run, then wait out of sight.
+	// New zombies stay active until a frame has started them, then wait out of sight; each type is kept topped up.
 	void Update()
 	{
-		if (!parked)
+		for (int i = starting.Count - 1; i >= 0; i--)
 		{
-			parked = true;
-			foreach (List<GameObject> list in ready)
-				foreach (GameObject z in list)
-					z.SetActive(false);
+			GameObject z = starting[i];
+			if (madeInFrame[z] < Time.frameCount)
+			{
+				starting.RemoveAt(i);
+				z.SetActive(false);
+				ready[typeOf[z]].Add(z);
+			}
+		}
+		TopUp();
+	}
+
+	void TopUp()
+	{
+		for (int type = 0; type < zombieTypes.Length; type++)
+		{
+			int waiting = ready[type].Count;
+			foreach (GameObject z in starting)
+				if (typeOf[z] == type)
+					waiting++;
+			for (; waiting < readyPerType; waiting++)
+				starting.Add(MakeZombie(type));
 		}
 	}
 

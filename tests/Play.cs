@@ -5,6 +5,7 @@ using UnityEngine;
 public static class Play
 {
     public static readonly List<string> Errors = new List<string>();
+    public static readonly List<string> Logs = new List<string>();
     static bool ready;
 
     public static void Load(string scene)
@@ -16,12 +17,14 @@ public static class Play
             System.Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", System.IO.Path.GetTempFileName());
             Application.logMessageReceived += (message, stack, type) =>
             {
+                Logs.Add(message);
                 if (type == LogType.Error || type == LogType.Exception) Errors.Add(message + "\n" + stack);
             };
         }
         Time.timeScale = 1;
         PlayerPrefs.DeleteAll();
         Errors.Clear();
+        Logs.Clear();
         EngineHost.LoadScene(scene);
     }
 

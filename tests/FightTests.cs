@@ -1,0 +1,142 @@
+using System.Collections.Generic;
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class FightTests
+{
+    static LEVELCNTRL Level => GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+    static PlayerShoot Gun => GameObject.Find("Player").GetComponent<PlayerShoot>();
+    static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
+
+    static void ShootAt(GameObject zombie, string part)
+    {
+        Program.Aim(zombie.transform.Find(part).gameObject.GetInstanceID().ToString());
+        Play.Send("Player", "Shoot");
+    }
+
+    static List<int> KillCodes()
+    {
+        var codes = new List<int>();
+        RelayEvents.EnemyRemoved += (e, t, killer) => codes.Add(killer);
+        return codes;
+    }
+
+    [Fact]
+    public void ShotsKillZombiesAndTheLevelCountsThemAndSendsTheNextGroup()
+    {
+        Play.Load("Forest_First1_NEW");
+        Play.Run(2);
+        var codes = KillCodes();
+        var zombies = Enemies;
+        Assert.Equal(4, zombies.Count);
+        int ammo = Gun.sniperTotAmmo;
+
+        ShootAt(zombies[0], "Abs");
+        for (int i = 1; i < 4; i++) ShootAt(zombies[i], "Head");
+
+        Assert.Equal(ammo - 4, Gun.sniperTotAmmo);
+        Assert.Equal(4, Gun.shotsFired);
+        Assert.Equal(4, Gun.shotsHit);
+        Assert.Equal(new[] { 10, 11, 11, 11 }, codes.Take(4));
+        Assert.Equal(4, Level.kills);
+        Assert.Equal(3, Level.hitHead);
+        Assert.Equal("1", GameObject.Find("killamount").GetComponent<TextMeshProUGUI>().text);
+        Play.Run(2);
+        Assert.Equal(3, Enemies.Count);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void AMissCountsAndAnEmptyGunFiresNothing()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        GameObject.Find("Player").transform.rotation = Quaternion.Euler(-80, 0, 0);
+        Play.Send("Player", "Shoot");
+        Assert.Equal(1, Gun.shotsMissed);
+        Gun.sniperTotAmmo = 0;
+        Play.Send("Player", "Shoot");
+        Assert.Equal(1, Gun.shotsFired);
+    }
+
+    [Fact]
+    public void AThrownGrenadeKillsTheZombiesNearWhereItGoesOff()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(13);
+        var zombies = Enemies;
+        var near = zombies[0];
+        var far = zombies[1];
+        var cam = Camera.main.transform;
+        near.transform.position = new Vector3(cam.position.x, 0, cam.position.z) + cam.forward * 20;
+        Gun.grenadeAmmo = 1;
+        Play.Send("Player", "ThrowGrenade");
+        Play.Send("Player", "ThrowGrenade");
+        Assert.Equal(0, Gun.grenadeAmmo);
+        Assert.Single(EngineHost.SceneObjects(), g => g.name == "Grenade(Clone)");
+        Play.Run(2.5f);
+        Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "Grenade(Clone)");
+        Assert.DoesNotContain(near, Level.enemiesList);
+        Assert.Contains(far, Level.enemiesList);
+        Assert.Equal(10f, far.GetComponent<BPHealthZpmbie>().health);
+    }
+
+    [Fact]
+    public void TheShotgunButtonSwitchesToTheShotgun()
+    {
+        Play.Load("OpenSurvival");
+        Play.Run(0.1f);
+        Play.Send("ShotgunButton", "OnTouchBegan");
+        Assert.Equal(PlayerShoot.Gun.shotGun, Gun._gun);
+    }
+
+    [Fact]
+    public void ThePoolHandsOutReadyZombiesTakesTheDeadBackAndDropsBoxes()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(13);
+        Level.ammoProb = 1;
+        var zombie = Enemies[0];
+        ShootAt(zombie, "Abs");
+        Assert.Single(EngineHost.SceneObjects(), g => g.name == "GrenadeBox(Clone)");
+        Play.Run(5.5f);
+        Assert.False(zombie.activeSelf);
+        var again = ObjectPoolController.Instance.GiveZombie(Vector3.zero, Quaternion.identity, 0);
+        Assert.True(again.activeSelf);
+        again.GetComponent<AIScript>().OnCreate(1, 0);
+        Play.Run(1);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void AZombieThatReachesThePlayerHitsHimAndHisDeathEndsTheGame()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(13);
+        var player = GameObject.Find("Player");
+        player.GetComponent<PlayerManager>().health = 15;
+        Enemies[0].transform.position = player.transform.position + new Vector3(0, 0, 1.5f);
+        for (int i = 0; i < 100 && GameObject.Find("Player"); i++) Play.Run(0.1f);
+
+        Assert.Null(GameObject.Find("Player"));
+        Assert.True(GameObject.Find("deadScreen").GetComponent<Animation>().isPlaying);
+        var gameOver = GameObject.Find("Game Manager").GetComponent<GameManager>().gameOver;
+        Assert.False(gameOver.activeSelf);
+        Play.Run(2.1f);
+        Assert.True(gameOver.activeSelf);
+        Assert.Equal(GameObject.Find("Camera_stats_place").transform.position, Camera.main.transform.position);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void CiviliansKilledUpToTheLimitEndTheGame()
+    {
+        Play.Load("OpenSurvival");
+        Play.Run(1);
+        GameObject.Find("FriendBody").GetComponent<AICivilian>().Damage(100);
+        Play.Run(0.1f);
+        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameover);
+        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameOver.activeSelf);
+    }
+}

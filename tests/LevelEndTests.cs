@@ -1,0 +1,76 @@
+using System.Linq;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+public class LevelEndTests
+{
+    static GameManager Gm => GameObject.Find("Game Manager").GetComponent<GameManager>();
+
+    /// <summary>Plays City_Level1 as a player would: starts it, then shoots each zombie in the head as it comes.</summary>
+    static void PlayCityLevel1ToItsEnd()
+    {
+        Play.Load("City_Level1_reduced");
+        Play.Send("Game Manager", "StartLevel");
+        var level = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+        var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
+        gun.sniperTotAmmo = 200;
+        for (int i = 0; i < 600 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
+        {
+            Play.Run(0.5f);
+            foreach (var z in level.enemiesList.Where(e => e && e.activeInHierarchy).ToList())
+            {
+                Program.Aim(z.transform.Find("Head").gameObject.GetInstanceID().ToString());
+                var cam = Camera.main.transform;
+                // A zombie behind the friend waits for a clear shot.
+                if (Physics.Raycast(cam.position, cam.forward, out var hit) && hit.transform.root == z.transform)
+                    Play.Send("Player", "Shoot");
+            }
+        }
+    }
+
+    [Fact]
+    public void ALevelPlayedToItsEndSavesProgressAndShowsTheStats()
+    {
+        PlayCityLevel1ToItsEnd();
+        Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
+        Assert.Equal(1, PlayerPrefs.GetInt("CityLevelsCompleted"));
+        string Stat(string n) => Gm.levelStatsPnl.Find(n).GetComponent<TextMeshProUGUI>().text;
+        var level = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+        var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
+        Assert.Matches(@"^\d+:\d\d$", Stat("timeN"));
+        Assert.Equal(level.kills.ToString(), Stat("killsN"));
+        Assert.Equal(gun.shotsFired.ToString(), Stat("shotsN"));
+        Assert.Equal(level.hitHead.ToString(), Stat("headshotsN"));
+        Assert.Equal((int)(gun.shotsHit / (float)gun.shotsFired * 100) + " %", Stat("accuracyN"));
+        Assert.True(level.kills > 10);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void NextLevelShowsTheInterstitialAndLoadsTheNextLevelOfItsList()
+    {
+        Play.Load("City_Level1_reduced");
+        Play.Run(0.1f);
+        Play.Send("Game Manager", "NextLevel");
+        Assert.Contains("Chartboost: interstitial shown at Default", Play.Logs);
+        Assert.True(Gm.loadingCity.activeSelf);
+        Play.Run(2.1f);
+        Assert.Equal("City_Level2_rooftop", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void RestartLevelShowsTheInterstitialAndLoadsTheLevelAgain()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(0.1f);
+        var before = Gm;
+        Play.Send("Game Manager", "RestartLevel");
+        Assert.Contains("Chartboost: interstitial shown at Default", Play.Logs);
+        Play.Run(0.1f);
+        Assert.Equal("Forest_walking_b_aksolo", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+        Assert.NotSame(before, Gm);
+        Assert.False(before);
+    }
+}
