@@ -10,12 +10,6 @@ public class FightTests
     static PlayerShoot Gun => GameObject.Find("Player").GetComponent<PlayerShoot>();
     static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
 
-    static void ShootAt(GameObject zombie, string part)
-    {
-        Program.Aim(zombie.transform.Find(part).gameObject.GetInstanceID().ToString());
-        Play.Send("Player", "Shoot");
-    }
-
     static List<int> KillCodes()
     {
         var codes = new List<int>();
@@ -33,8 +27,8 @@ public class FightTests
         Assert.Equal(4, zombies.Count);
         int ammo = Gun.sniperTotAmmo;
 
-        ShootAt(zombies[0], "Abs");
-        for (int i = 1; i < 4; i++) ShootAt(zombies[i], "Head");
+        Play.ShootAt(zombies[0], "Abs");
+        for (int i = 1; i < 4; i++) Play.ShootAt(zombies[i], "Head");
 
         Assert.Equal(ammo - 4, Gun.sniperTotAmmo);
         Assert.Equal(4, Gun.shotsFired);
@@ -68,14 +62,14 @@ public class FightTests
         var zombies = Enemies;
         var near = zombies[0];
         var far = zombies[1];
-        var cam = Camera.main.transform;
-        near.transform.position = new Vector3(cam.position.x, 0, cam.position.z) + cam.forward * 20;
         Gun.grenadeAmmo = 1;
         Play.Send("Player", "ThrowGrenade");
         Play.Send("Player", "ThrowGrenade");
         Assert.Equal(0, Gun.grenadeAmmo);
-        Assert.Single(EngineHost.SceneObjects(), g => g.name == "Grenade(Clone)");
-        Play.Run(2.5f);
+        var grenade = Assert.Single(EngineHost.SceneObjects(), g => g.name == "Grenade(Clone)");
+        Play.Run(1.9f);
+        near.transform.position = grenade.transform.position - Vector3.up;
+        Play.Run(0.2f);
         Assert.DoesNotContain(EngineHost.SceneObjects(), g => g.name == "Grenade(Clone)");
         Assert.DoesNotContain(near, Level.enemiesList);
         Assert.Contains(far, Level.enemiesList);
@@ -98,7 +92,7 @@ public class FightTests
         Play.Run(13);
         Level.ammoProb = 1;
         var zombie = Enemies[0];
-        ShootAt(zombie, "Abs");
+        Play.ShootAt(zombie, "Abs");
         Assert.Single(EngineHost.SceneObjects(), g => g.name == "GrenadeBox(Clone)");
         Play.Run(5.5f);
         Assert.False(zombie.activeSelf);
@@ -116,7 +110,9 @@ public class FightTests
         Play.Run(13);
         var player = GameObject.Find("Player");
         player.GetComponent<PlayerManager>().health = 15;
-        Enemies[0].transform.position = player.transform.position + new Vector3(0, 0, 1.5f);
+        var zombie = Enemies[0];
+        zombie.transform.position = player.transform.position + new Vector3(0, 0, 0.7f);
+        zombie.transform.rotation = Quaternion.Euler(0, 180, 0);
         for (int i = 0; i < 100 && GameObject.Find("Player"); i++) Play.Run(0.1f);
 
         Assert.Null(GameObject.Find("Player"));

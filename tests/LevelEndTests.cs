@@ -15,17 +15,12 @@ public class LevelEndTests
         var level = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
         var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
         gun.sniperTotAmmo = 200;
+        Camera.main.GetComponent<CameraControl_1>().perlin = 0.3f;
         for (int i = 0; i < 600 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
         {
             Play.Run(0.5f);
             foreach (var z in level.enemiesList.Where(e => e && e.activeInHierarchy).ToList())
-            {
-                Program.Aim(z.transform.Find("Head").gameObject.GetInstanceID().ToString());
-                var cam = Camera.main.transform;
-                // A zombie behind the friend waits for a clear shot.
-                if (Physics.Raycast(cam.position, cam.forward, out var hit) && hit.transform.root == z.transform)
-                    Play.Send("Player", "Shoot");
-            }
+                Play.ShootAt(z, "Head");
         }
     }
 
@@ -44,6 +39,7 @@ public class LevelEndTests
         Assert.Equal(level.hitHead.ToString(), Stat("headshotsN"));
         Assert.Equal((int)(gun.shotsHit / (float)gun.shotsFired * 100) + " %", Stat("accuracyN"));
         Assert.True(level.kills > 10);
+        Assert.Equal(1f, Camera.main.GetComponent<CameraControl_1>().perlin);
         Assert.Empty(Play.Errors);
     }
 

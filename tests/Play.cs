@@ -22,6 +22,7 @@ public static class Play
             };
         }
         Time.timeScale = 1;
+        UnityEngine.Random.InitState(7);
         PlayerPrefs.DeleteAll();
         Errors.Clear();
         Logs.Clear();
@@ -31,4 +32,18 @@ public static class Play
     public static void Run(float seconds) => Program.Run(seconds);
     public static void Send(string target, string method, string arg = null) => Program.Send(target, method, arg);
     public static GameObject Find(string name) => Program.Resolve(name);
+
+    /// <summary>Aims at a part of the zombie and fires, waiting (up to 10 s) until nothing stands in the way.</summary>
+    public static void ShootAt(GameObject zombie, string part)
+    {
+        var target = zombie.transform.Find(part).gameObject.GetInstanceID().ToString();
+        for (int i = 0; i < 100; i++)
+        {
+            Program.Aim(target);
+            var cam = Camera.main.transform;
+            if (Physics.Raycast(cam.position, cam.forward, out var hit) && hit.transform.root == zombie.transform) break;
+            Run(0.1f);
+        }
+        Send("Player", "Shoot");
+    }
 }
