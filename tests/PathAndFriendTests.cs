@@ -1,0 +1,164 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class PathAndFriendTests
+{
+    static LEVELCNTRL Level => GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+    static Transform Player => GameObject.Find("Player").transform;
+    static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
+    static AIProtector Friend => GameObject.Find("FriendBody").GetComponent<AIProtector>();
+
+    static GameObject Spawn(Vector3 at, float speed, AIScript.curGun gun = AIScript.curGun.none)
+    {
+        var z = ObjectPoolController.Instance.GiveZombie(at, Quaternion.LookRotation(Player.position - at), 0);
+        var ai = z.GetComponent<AIScript>();
+        ai.SetHealth(1);
+        ai.SetGun(gun);
+        ai.SetRangeOfSightSqr(900, 900);
+        ai.OnCreate(speed, 0);
+        ai.SetFollowPlayer(1);
+        Level.enemiesList.Add(z);
+        return z;
+    }
+
+    [Fact]
+    public void AZombieOutOfSightFollowsTheAStarPathOverTheNodesAndNoneLeadsIntoAClosedRoom()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(0.1f);
+        var zombie = Spawn(new Vector3(11.4f, 0, 27.8f), 1);
+        var path = zombie.GetComponent<Astar_algorithm>().ExecuteAstar(Player);
+        Assert.Equal("node", path[0].tag);
+        Assert.Same(Player, path.Last());
+        Play.Run(1);
+        var ai = zombie.GetComponent<AIScript>();
+        Assert.Equal("node", ai._waypoints[0].tag);
+
+        var room = new GameObject("Room").transform;
+        room.position = new Vector3(60, 0, 60);
+        foreach (var (at, size) in new[] { (new Vector3(2, 1, 0), new Vector3(1, 4, 5)), (new Vector3(-2, 1, 0), new Vector3(1, 4, 5)),
+                                           (new Vector3(0, 1, 2), new Vector3(5, 4, 1)), (new Vector3(0, 1, -2), new Vector3(5, 4, 1)) })
+        {
+            var wall = new GameObject("RoomWall");
+            wall.transform.position = room.position + at;
+            wall.AddComponent<BoxCollider>().size = size;
+        }
+        Assert.Null(zombie.GetComponent<Astar_algorithm>().ExecuteAstar(room));
+    }
+
+    [Theory]
+    [InlineData(AIScript.curGun.ak47)]
+    [InlineData(AIScript.curGun.m60)]
+    [InlineData(AIScript.curGun.rocket)]
+    public void AnArmedZombieFiresAtItsTarget(AIScript.curGun gun)
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(0.1f);
+        var zombie = Spawn(Player.position + new Vector3(0, 0, 8), 0.05f, gun);
+        var ai = zombie.GetComponent<AIScript>();
+        Play.Run(5);
+        if (gun == AIScript.curGun.rocket)
+            Assert.Contains(EngineHost.SceneObjects(), g => g.name == "Explosion(Clone)");
+        else
+            Assert.True((gun == AIScript.curGun.ak47 ? ai.muzzleFireAK47 : ai.muzzleFireM60).emitted > 0);
+        Assert.True(Player.GetComponent<PlayerManager>().health < 100);
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void ARocketHurtsTheZombiesThePlayerAndTheCiviliansInItsRadius()
+    {
+        Play.Load("OpenSurvival");
+        Play.Run(0.1f);
+        var friend = GameObject.Find("FriendBody");
+        friend.transform.position = Player.position + new Vector3(2, 0, 0);
+        var near = Spawn(Player.position + new Vector3(-2, 0, 0), 0);
+        var far = Spawn(Player.position + new Vector3(-30, 0, 0), 0);
+        var from = Player.position + new Vector3(0, 1, 10);
+        Object.Instantiate(near.GetComponent<AIScript>().rocket, from, Quaternion.LookRotation(Player.position + Vector3.up - from));
+        Play.Run(1);
+        Assert.Equal(90, Player.GetComponent<PlayerManager>().health);
+        Assert.Equal(90, friend.GetComponent<AICivilian>().health);
+        Assert.DoesNotContain(near, Level.enemiesList);
+        Assert.Contains(far, Level.enemiesList);
+    }
+
+    [Fact]
+    public void AZombieHitNearAnotherMakesTheOtherFight()
+    {
+        Play.Load("Forest_First1_NEW");
+        Play.Run(2);
+        var zombies = Enemies;
+        GameObject hit = zombies[0], nearby = zombies[1], away = zombies[2];
+        nearby.transform.position = hit.transform.position + new Vector3(1, 0, 0);
+        away.transform.position = hit.transform.position + new Vector3(20, 0, 20);
+        float awaySight = away.GetComponent<AIScript>().rangeOfSight;
+        Assert.True(nearby.GetComponent<AIScript>().rangeOfSight < 9999);
+        Play.ShootAt(hit, "Abs");
+        Assert.Equal(50000f, nearby.GetComponent<AIScript>().rangeOfSight);
+        Assert.Equal(awaySight, away.GetComponent<AIScript>().rangeOfSight);
+    }
+
+    [Fact]
+    public void TheLevelMovesOnWhenTheFriendReachesItsWaypoint()
+    {
+        Play.Load("DefenseWalking2");
+        Play.Run(1);
+        Assert.Equal(0, Level.enemiesNumb);
+        for (int i = 0; i < 100 && Level.currentWP != 1; i++) Play.Run(0.1f);
+        Assert.Equal(1, Level.currentWP);
+        Assert.True(Level.enemiesNumb > 0);
+    }
+
+    [Fact]
+    public void TheFriendWaitsAsSetWaitTimeSaysUntilTheWaitIsInterrupted()
+    {
+        Play.Load("Forest_grouphunt");
+        for (int i = 0; i < 300 && Level.currentWP != 2; i++) Play.Run(0.1f);
+        Assert.Equal(1, Level.stage);
+        var at = Friend.transform.position;
+        Play.Run(10);
+        Assert.Equal(at, Friend.transform.position);
+        Assert.Equal(2, Level.currentWP);
+        Friend.Invoke("InterruptWait", 1);
+        Play.Run(3);
+        Assert.Equal(3, Level.currentWP);
+    }
+
+    [Fact]
+    public void TheFriendShootsZombiesInRangeAndTheKillCountsAsItsOwn()
+    {
+        Play.Load("OpenSurvival");
+        Play.Run(0.5f);
+        var codes = new List<int>();
+        RelayEvents.EnemyRemoved += (e, t, killer) => codes.Add(killer);
+        Friend.damage = 10;
+        var zombie = Spawn(Friend.transform.position + new Vector3(-8, 0, 0), 0.05f);
+        Play.Run(1);
+        Assert.DoesNotContain(zombie, Level.enemiesList);
+        Assert.Contains(codes.Last(), new[] { 20, 21 });
+        Assert.Equal(1, Level.guyKills);
+    }
+
+    [Fact]
+    public void TheCameraSwaysByPerlinAndLessWithTheScopeOn()
+    {
+        Play.Load("OpenSurvival");
+        var sway = Camera.main.GetComponent<CameraControl_1>();
+        float MaxSway()
+        {
+            float max = 0;
+            for (int i = 0; i < 90; i++) { Play.Run(1 / 30f); max = Mathf.Max(max, Quaternion.Angle(Quaternion.identity, sway.transform.localRotation)); }
+            return max;
+        }
+        float free = MaxSway();
+        sway.scopeOn = true;
+        float scoped = MaxSway();
+        sway.perlin = 0;
+        Assert.True(free > 0.05f);
+        Assert.True(scoped <= sway.swayDegrees * 0.5f * 1.5f);
+        Assert.Equal(0f, MaxSway());
+    }
+}
