@@ -233,7 +233,7 @@ public static class Scenes
         {
             friendRoot = Obj("Friend", position: new Vector3(3, 0, 3));
             friendBody = Obj("FriendBody", friendRoot.transform, tag: "Civilian", layer: CivilianLayer);
-            With<BoxCollider>(friendBody, b => { b.center = new Vector3(0, 1, 0); b.size = new Vector3(0.8f, 2, 0.8f); });
+            With<CharacterController>(friendBody, c => { c.center = new Vector3(0, 1, 0); c.radius = 0.4f; });
             With<AICivilian>(friendBody);
             var routeRoot = Obj("Route").transform;
             var waypoints = route.Select(n => Obj(n.ToString(), routeRoot, new Vector3(3, 0, 3 + 4 * n)).transform).ToArray();

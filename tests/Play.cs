@@ -8,7 +8,7 @@ public static class Play
     public static readonly List<string> Logs = new List<string>();
     static bool ready;
 
-    public static void Load(string scene)
+    public static void Load(string scene, System.Action prepare = null, bool freshPrefs = true)
     {
         if (!ready)
         {
@@ -23,9 +23,11 @@ public static class Play
         }
         Time.timeScale = 1;
         UnityEngine.Random.InitState(7);
-        PlayerPrefs.DeleteAll();
+        EngineHost.QuitRequested = false;
+        if (freshPrefs) PlayerPrefs.DeleteAll();
         Errors.Clear();
         Logs.Clear();
+        prepare?.Invoke();
         EngineHost.LoadScene(scene);
     }
 

@@ -21,7 +21,7 @@ namespace UnityEngine
         static int building;
         static string pendingScene;
         internal static string ActiveScene = "";
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
         public static bool HasScene(string name) => scenes.ContainsKey(name);
@@ -50,6 +50,7 @@ namespace UnityEngine
                 Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
                 return;
             }
+            pendingScene = null;
             foreach (var root in Roots().ToList()) DestroyNow(root.gameObject);
             objects.Clear();
             invokes.Clear();
@@ -66,8 +67,10 @@ namespace UnityEngine
         }
 
         // ---------- the frame ----------
+        /// <summary>One frame. A scene load asked for in the frame before happens first, as Unity loads it in the next frame.</summary>
         public static void Frame(float dt)
         {
+            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
             Time.Advance(dt);
             foreach (var b in LiveBehaviours().Where(b => !b.started)) RunStart(b);
             Physics.Step();
@@ -78,7 +81,6 @@ namespace UnityEngine
             RunCoroutines(true);
             foreach (var d in toDestroy.Where(d => d.at <= Time.time).ToList()) { toDestroy.Remove(d); DestroyNow(d.obj); }
             Input.touches = new Touch[0];
-            if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
         }
 
         static List<MonoBehaviour> LiveBehaviours() =>
