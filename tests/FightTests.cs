@@ -135,4 +135,20 @@ public class FightTests
         Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameover);
         Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameOver.activeSelf);
     }
+
+    [Fact]
+    public void AZombieThatEscapesIsCountedAndTooManyEscapesEndTheGame()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(13);
+        var zombie = Enemies[0];
+        var ai = zombie.GetComponent<AIScript>();
+        ai.SetEscape();
+        Assert.NotNull(ai.escLoc);
+        zombie.transform.position = ai.escLoc.position;
+        Play.Run(0.5f);
+        Assert.Equal(1, Level.escaped);
+        Assert.DoesNotContain(zombie, Level.enemiesList);
+        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameover);
+    }
 }
