@@ -91,8 +91,8 @@ public static class Scenes
     static Transform[] Ring(string name, int count, float radius, string tag, Transform parent = null, Vector3 center = default) =>
         Enumerable.Range(0, count).Select(i =>
         {
-            float a = i * 2 * Mathf.PI / count;
-            return Obj(name + i, parent, center + new Vector3(Mathf.Sin(a) * radius, 0, (float)Math.Cos(a) * radius), tag).transform;
+            double a = i * 2 * Math.PI / count;
+            return Obj(name + i, parent, center + new Vector3((float)Math.Sin(a) * radius, 0, (float)Math.Cos(a) * radius), tag).transform;
         }).ToArray();
 
     static void Nodes()
@@ -289,7 +289,9 @@ public static class Scenes
         var loadingForest = Obj("LoadingForest", ui, active: false);
         var loadingCity = Obj("LoadingCity", ui, active: false);
         Ring("SpawnPoint", 3, 8, "Respawn");
-        var target = Obj("MenuTarget", position: new Vector3(0, 0, 20));
+        var target = Obj("MenuTarget", position: new Vector3(0, 0, 20), tag: "Civilian", layer: CivilianLayer);
+        With<CharacterController>(target, c => c.center = new Vector3(0, 1, 0));
+        With<AICivilian>(target);
         Obj("Player", position: new Vector3(0, 0, -10), tag: "Player");
         Nodes();
         var gm = Obj("Game Manager");

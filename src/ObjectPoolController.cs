@@ -43,7 +43,8 @@ public class ObjectPoolController : MonoBehaviour
 		return z;
 	}
 
-	// New zombies stay active until a frame has started them, then wait out of sight; each type is kept topped up.
+	// New zombies stay active until a frame has started them, then wait out of sight; each type is kept topped up
+	// while the game goes on.
 	void Update()
 	{
 		for (int i = starting.Count - 1; i >= 0; i--)
@@ -56,7 +57,9 @@ public class ObjectPoolController : MonoBehaviour
 				ready[typeOf[z]].Add(z);
 			}
 		}
-		TopUp();
+		// A zombie needs the player to start, and after the game is over none is needed.
+		if (!GameManager.Instance.gameover)
+			TopUp();
 	}
 
 	void TopUp()

@@ -15,7 +15,7 @@ public class MenuTests
         Assert.Equal(1, PlayerPrefs.GetInt("LevelsCompleted"));
         Play.Run(1);
         Assert.Contains("HandleAdLoaded event received.", Play.Logs);
-        var zombie = Assert.Single(Object.FindObjectsOfType<AIScript>());
+        var zombie = (AIScript)Assert.Single(Object.FindObjectsOfType(typeof(AIScript)));
         var start = zombie.transform.position;
         Play.Run(2);
         Assert.NotEqual(start, zombie.transform.position);

@@ -150,7 +150,7 @@ public class PathAndFriendTests
         float MaxSway()
         {
             float max = 0;
-            for (int i = 0; i < 90; i++) { Play.Run(1 / 30f); max = Mathf.Max(max, Quaternion.Angle(Quaternion.identity, sway.transform.localRotation)); }
+            for (int i = 0; i < 90; i++) { Play.Run(1 / 30f); max = System.Math.Max(max, Quaternion.Angle(Quaternion.identity, sway.transform.localRotation)); }
             return max;
         }
         float free = MaxSway();

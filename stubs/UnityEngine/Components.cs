@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
-        public float speed = 1;
 
         public void SetBool(string name, bool value) => parameters[name] = value;
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
@@ -36,7 +35,6 @@ namespace UnityEngine
         /// <summary>The clip last started, since nothing can be heard here.</summary>
         public AudioClip lastPlayed;
 
-        public void Play() { isPlaying = true; lastPlayed = clip; }
         public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }

@@ -238,7 +238,7 @@ namespace UnityEngine
             for (var t = src.GetType(); t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute))) continue;
                     bool serialized = engineType(t) || f.IsPublic || f.IsDefined(typeof(SerializeField));
                     if (serialized && Serializable(f.FieldType)) f.SetValue(dst, CopyValue(f.GetValue(src), map));
                 }
@@ -249,7 +249,7 @@ namespace UnityEngine
             if (t.IsArray) return Serializable(t.GetElementType());
             if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
                 return t.GetGenericArguments().All(Serializable);
-            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t == typeof(object) || t.IsSerializable && !typeof(Delegate).IsAssignableFrom(t);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t == typeof(object) || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static object CopyValue(object v, Dictionary<object, Object> map)
@@ -332,9 +332,6 @@ namespace UnityEngine
 
         internal static void CancelInvoke(MonoBehaviour owner, string name) =>
             invokes.RemoveAll(i => i.Owner == (object)owner && (name == null || i.Method.Name == name));
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name) =>
-            invokes.Any(i => i.Owner == (object)owner && i.Method.Name == name);
 
         static void RunInvokes()
         {

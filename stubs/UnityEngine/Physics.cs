@@ -62,8 +62,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshCollider : BoxCollider { }
-
     public class CharacterController : Collider
     {
         public Vector3 center;
@@ -135,9 +133,6 @@ namespace UnityEngine
                 }
             return hitInfo.collider != null;
         }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
 
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) =>
             Raycast(start, end - start, out _, (end - start).magnitude, layerMask);

@@ -99,8 +99,7 @@ namespace UnityEngine
                     {
                         var p = line.Split('\t');
                         if (p.Length != 3) continue;
-                        values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture)
-                                     : p[0] == "float" ? float.Parse(p[2], CultureInfo.InvariantCulture) : (object)Uri.UnescapeDataString(p[2]);
+                        values[p[1]] = p[0] == "int" ? int.Parse(p[2], CultureInfo.InvariantCulture) : (object)float.Parse(p[2], CultureInfo.InvariantCulture);
                     }
                 return values;
             }
@@ -112,22 +111,17 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Value switch
-        {
-            int i => "int\t" + kv.Key + "\t" + i.ToString(CultureInfo.InvariantCulture),
-            float f => "float\t" + kv.Key + "\t" + f.ToString("R", CultureInfo.InvariantCulture),
-            _ => "string\t" + kv.Key + "\t" + Uri.EscapeDataString((string)kv.Value),
-        }));
+        static void Save() => File.WriteAllLines(FilePath, Values.Select(kv => kv.Value is int i
+            ? "int\t" + kv.Key + "\t" + i.ToString(CultureInfo.InvariantCulture)
+            : "float\t" + kv.Key + "\t" + ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture)));
 
         public static IReadOnlyDictionary<string, object> All => Values;
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteAll() { Values.Clear(); Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
     }
 
     public static class StaticBatchingUtility

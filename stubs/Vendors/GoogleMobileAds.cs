@@ -41,7 +41,9 @@ namespace GoogleMobileAds.Api
 
     public abstract class AdBase
     {
+#pragma warning disable CS0067 // nothing here ever leaves the application
         public event EventHandler<EventArgs> AdLoaded, AdOpened, AdClosing, AdClosed, AdLeftApplication;
+#pragma warning restore CS0067
         public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
         protected bool loaded, destroyed;
 
