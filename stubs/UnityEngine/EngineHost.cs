@@ -24,7 +24,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
 
         public static void RegisterScene(string name, Action build) => scenes[name] = build;
-        public static bool HasScene(string name) => scenes.ContainsKey(name);
         public static IEnumerable<string> SceneNames => scenes.Keys;
 
         /// <summary>Every object of the loaded scene, inactive ones included, in creation order.</summary>
@@ -92,7 +91,7 @@ namespace UnityEngine
             var m = FindMethod(b.GetType(), "Start", 0);
             if (m == null) return;
             var r = Run(b, m, null);
-            if (r is IEnumerator e) StartCoroutine(b, e, "Start");
+            if (r is IEnumerator e) StartCoroutine(b, e);
         }
 
         // ---------- lifecycle ----------
@@ -108,13 +107,13 @@ namespace UnityEngine
             foreach (Transform c in go.transform) Activate(c.gameObject);
         }
 
-        static void Deactivate(GameObject go, bool destroying)
+        static void Deactivate(GameObject go)
         {
             foreach (var t in go.transform.SelfAndDescendants().ToList())
                 foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToList())
                 {
                     if (b.live) { b.live = false; Call(b, "OnDisable"); }
-                    if (!destroying || b.awoken) StopCoroutines(b, c => true);
+                    StopCoroutines(b, c => true);
                 }
         }
 
@@ -124,8 +123,7 @@ namespace UnityEngine
             if (building > 0 || go.isPrefab) { go.activeSelfFlag = value; return; }
             if (!value)
             {
-                bool was = go.activeInHierarchy;
-                if (was) Deactivate(go, false);
+                if (go.activeInHierarchy) Deactivate(go);
                 go.activeSelfFlag = false;
             }
             else
@@ -160,7 +158,7 @@ namespace UnityEngine
             if ((object)obj == null || obj.destroyed) return;
             if (obj is GameObject go)
             {
-                Deactivate(go, true);
+                Deactivate(go);
                 foreach (var t in go.transform.SelfAndDescendants().ToList())
                 {
                     foreach (var b in t.gameObject.components.OfType<MonoBehaviour>().ToList())
@@ -247,9 +245,8 @@ namespace UnityEngine
         static bool Serializable(Type t)
         {
             if (t.IsArray) return Serializable(t.GetElementType());
-            if (t.IsGenericType && (t.GetGenericTypeDefinition() == typeof(List<>) || t.GetGenericTypeDefinition() == typeof(Dictionary<,>)))
-                return t.GetGenericArguments().All(Serializable);
-            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t == typeof(object) || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            return t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t) || t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t);
         }
 
         static object CopyValue(object v, Dictionary<object, Object> map)
@@ -265,10 +262,6 @@ namespace UnityEngine
                     var list = (IList)Activator.CreateInstance(v.GetType());
                     foreach (var e in l) list.Add(CopyValue(e, map));
                     return list;
-                case IDictionary d:
-                    var dict = (IDictionary)Activator.CreateInstance(v.GetType());
-                    foreach (DictionaryEntry e in d) dict[e.Key] = e.Value;
-                    return dict;
                 default: return v;
             }
         }
@@ -340,20 +333,19 @@ namespace UnityEngine
                 if (!invokes.Contains(i)) continue;
                 if (i.Repeat >= 0) i.At += Math.Max(i.Repeat, 1e-4f); else invokes.Remove(i);
                 var r = Run(i.Owner, i.Method, null);
-                if (r is IEnumerator e) StartCoroutine(i.Owner, e, i.Method.Name);
+                if (r is IEnumerator e) StartCoroutine(i.Owner, e);
             }
         }
 
         // ---------- coroutines ----------
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var c = new Coroutine { Owner = owner, Routine = routine, MethodName = methodName };
-            c.Stack.Push(routine);
+            var c = new Coroutine { Owner = owner, Routine = routine };
             coroutines.Add(c);
             Resume(c);
             return c;
@@ -366,27 +358,14 @@ namespace UnityEngine
 
         static void Resume(Coroutine c)
         {
-            c.Waiting = null;
-            while (!c.Done)
-            {
-                var top = c.Stack.Peek();
-                bool moved;
-                try { moved = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); moved = false; c.Stack.Clear(); }
-                if (c.Done) return;
-                if (!moved)
-                {
-                    if (c.Stack.Count > 0) c.Stack.Pop();
-                    if (c.Stack.Count == 0) { c.Done = true; coroutines.Remove(c); }
-                    continue;
-                }
-                var y = top.Current;
-                if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
-                if (y is WaitForSeconds w) c.ResumeAt = Time.time + w.Seconds;
-                c.Waiting = y ?? c;
-                c.ResumedFrame = Time.frameCount;
-                return;
-            }
+            bool moved;
+            try { moved = c.Routine.MoveNext(); }
+            catch (Exception e) { Debug.LogException(e); moved = false; }
+            if (c.Done) return;
+            if (!moved) { c.Done = true; coroutines.Remove(c); return; }
+            c.Waiting = c.Routine.Current;
+            if (c.Waiting is WaitForSeconds w) c.ResumeAt = Time.time + w.Seconds;
+            c.ResumedFrame = Time.frameCount;
         }
 
         static void RunCoroutines(bool endOfFrame)
@@ -398,7 +377,6 @@ namespace UnityEngine
                 {
                     WaitForEndOfFrame _ => endOfFrame,
                     WaitForSeconds _ => !endOfFrame && c.ResumeAt <= Time.time,
-                    Coroutine other when other != c => !endOfFrame && other.Done,
                     _ => !endOfFrame,
                 };
                 if (ready) Resume(c);

@@ -67,7 +67,6 @@ namespace UnityEngine
 
         internal void Attach(Component c) { c.gameObject = this; components.Add(c); }
 
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfFlag;
         public bool activeInHierarchy => activeSelfFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         public void SetActive(bool value) => EngineHost.SetActive(this, value);
@@ -119,17 +118,16 @@ namespace UnityEngine
         public void CancelInvoke() => EngineHost.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => EngineHost.CancelInvoke(this, methodName);
 
-        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine, null);
-        public Coroutine StartCoroutine(string methodName, object value = null)
+        public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName)
         {
-            var m = EngineHost.FindMethod(GetType(), methodName);
+            var m = EngineHost.FindMethod(GetType(), methodName, 0);
             if (m == null || !typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            var args = m.GetParameters().Length == 1 ? new[] { value } : null;
-            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
+            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
         }
         public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, c => c.Routine == routine);
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this, c => true);
@@ -139,8 +137,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
-        internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
-        internal string MethodName;
         internal bool Done;
         internal object Waiting;
         internal float ResumeAt;
