@@ -105,6 +105,7 @@ public static class Program
         var player = GameObject.Find("Player");
         var cam = Camera.main;
         if (go == null || player == null || cam == null) { Console.WriteLine("nothing to aim with"); return; }
+        // The camera keeps its own turn relative to the player; repeated because turning the player moves the camera.
         for (int i = 0; i < 3; i++)
         {
             var look = Quaternion.LookRotation(go.transform.position - cam.transform.position);
