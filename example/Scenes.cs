@@ -167,13 +167,13 @@ public static class Scenes
         With<Animator>(cam);
         var gun = Obj("Gun_Animator", cam.transform, new Vector3(0.2f, -0.2f, 0.4f));
         With<Animator>(gun);
-        var sniper = Obj("fps_sniper", gun.transform);
+        Obj("fps_sniper", gun.transform);
         With<PumpAction>(Obj("fps_shotgun", gun.transform));
         With<Camera>(Obj("Camera", cam.transform));
         return player;
     }
 
-    static GameObject Canvas(GameObject player, out GameObject pause, out GameObject gameOver, out Transform stats, out GameObject loadingForest, out GameObject loadingCity)
+    static void Canvas(out GameObject pause, out GameObject gameOver, out Transform stats, out GameObject loadingForest, out GameObject loadingCity)
     {
         var canvas = Obj("Canvas").transform;
         Tmp("Wave", canvas);
@@ -201,14 +201,13 @@ public static class Scenes
         stats = statsPanel.transform;
         loadingForest = Obj("LoadingForest", canvas, active: false);
         loadingCity = Obj("LoadingCity", canvas, active: false);
-        return canvas.gameObject;
     }
 
     // ---------- a level ----------
     public static void Level(Type controller, int levelNmbr, bool isCity)
     {
         var player = Player();
-        Canvas(player, out var pause, out var gameOver, out var stats, out var loadingForest, out var loadingCity);
+        Canvas(out var pause, out var gameOver, out var stats, out var loadingForest, out var loadingCity);
         Obj("Camera_stats_place", position: new Vector3(0, 20, -20));
         var trees = Obj("TREES").transform;
         foreach (var t in Ring("Tree", 6, 25, null, trees)) t.gameObject.layer = TreeLayer;
