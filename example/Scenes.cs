@@ -179,6 +179,7 @@ public static class Scenes
         Tmp("Wave", canvas);
         Tmp("killamount", canvas);
         Obj("KillsText", canvas);
+        With<Text>(Obj("civEscNumb", canvas));
         With<Animation>(Obj("deadScreen", canvas));
         With<TouchControlsKit.TCKTouchpad>(Obj("Touchpad0", canvas), t => t.sensitivity = 4);
         Obj("Cross", canvas);
@@ -241,7 +242,9 @@ public static class Scenes
         }
 
         var weapons = Enumerable.Range(0, 2).Select(i => Obj("Weapon" + i, GameObject.Find("Gun_Animator").transform, active: false)).ToArray();
+        // The sniper friend: a protector without a route, shooting far, whose kills count as 30/31.
         var buddy = Obj("SniperBuddy", position: new Vector3(-3, 0, -3), active: false);
+        With<AIProtector>(buddy, p => { p.route = new Transform[0]; p.shooter = 3; p.rangeSq = 10000; p.damage = 10; p.fireRate = 2; });
 
         var gm = Obj("Game Manager", position: new Vector3(0, -500, 0));
         With<CivilianMngr>(gm, c => c._targets = targets);

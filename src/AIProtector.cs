@@ -1,7 +1,7 @@
 using UnityEngine;
 
 //the escorted friend: walks its numbered route, tells the level at each waypoint, waits there and shoots the
-//nearest zombie in range
+//nearest zombie in range; with no route it stands and shoots (the sniper friend)
 public class AIProtector : MonoBehaviour
 {
 	public float speed = 1.5f;
@@ -19,10 +19,13 @@ public class AIProtector : MonoBehaviour
 	float waitUntil;
 	float nextShot;
 	LEVELCNTRL lvlCntrl;
+	// What walks: the entry of the level's friends that holds this friend, where there is one.
+	Transform walker;
 
 	void Start()
 	{
 		lvlCntrl = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+		walker = transform.parent != null ? transform.parent : transform;
 	}
 
 	public void SetWaitTime(float min, float max)
@@ -47,12 +50,12 @@ public class AIProtector : MonoBehaviour
 			return;
 
 		Transform wp = route[wpIndex];
-		Vector3 toWp = wp.position - transform.position;
+		Vector3 toWp = wp.position - walker.position;
 		toWp.y = 0f;
 		if (toWp.magnitude > reachDistance)
 		{
-			transform.rotation = Quaternion.LookRotation(toWp);
-			transform.position += toWp.normalized * Mathf.Min(speed * Time.deltaTime, toWp.magnitude);
+			walker.rotation = Quaternion.LookRotation(toWp);
+			walker.position += toWp.normalized * Mathf.Min(speed * Time.deltaTime, toWp.magnitude);
 			return;
 		}
 		wpIndex++;

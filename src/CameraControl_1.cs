@@ -1,6 +1,7 @@
 using UnityEngine;
 
-//sways the main camera by perlin noise; perlin is the amount, and the sway is halved while the scope is on
+//sways the main camera by perlin noise on top of where it is turned; perlin is the amount, and the sway is halved
+//while the scope is on
 public class CameraControl_1 : MonoBehaviour
 {
 	public float perlin = 1f;
@@ -9,12 +10,9 @@ public class CameraControl_1 : MonoBehaviour
 	[HideInInspector]
 	public bool scopeOn;
 
-	Quaternion baseRotation;
-
-	void Start()
-	{
-		baseRotation = transform.localRotation;
-	}
+	// The sway put on last frame; it is taken off before the new one goes on, so the camera keeps any turn given
+	// to it meanwhile.
+	Quaternion lastSway = Quaternion.identity;
 
 	void Update()
 	{
@@ -22,6 +20,8 @@ public class CameraControl_1 : MonoBehaviour
 		float t = Time.time * swaySpeed;
 		float pitch = (Mathf.PerlinNoise(t, 0f) - 0.5f) * 2f * amount;
 		float yaw = (Mathf.PerlinNoise(0f, t) - 0.5f) * 2f * amount;
-		transform.localRotation = baseRotation * Quaternion.Euler(pitch, yaw, 0f);
+		Quaternion sway = Quaternion.Euler(pitch, yaw, 0f);
+		transform.localRotation = transform.localRotation * Quaternion.Inverse(lastSway) * sway;
+		lastSway = sway;
 	}
 }

@@ -124,7 +124,6 @@ public class ContinuosEnemies : LEVELCNTRL
 				if(wave==waveFinal){
 					stage=finalStage;
 					wave=0;
-					stage+=1;
 				}
 				else
 					wave+=1;

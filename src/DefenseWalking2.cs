@@ -104,11 +104,8 @@ public class DefenseWalking2 : LEVELCNTRL
 				phase = 0;
 				if(wave == waveFinal)
 				{
-					// Sets stage to finalStage and then increments it, so stage ends at finalStage
-					// + 1.
 					stage = finalStage;
 					wave = 0;
-					stage ++;
 				}
 				else wave ++;
 				break;
@@ -133,8 +130,6 @@ public class DefenseWalking2 : LEVELCNTRL
 				else wave ++;
 				break;
 			}
-			// Because of the increment above, this check matches only if stage was set to
-			// finalStage some other way.
 			if(stage == finalStage)
 			{
 				SetLevelCompleted();

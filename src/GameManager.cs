@@ -156,6 +156,8 @@ public class GameManager : MonoBehaviour
     public void MainMenu()
     {
         Time.timeScale = 1;
+        // Back from a level, MAIN opens the level select.
+        ApplicationModel.pressPlay = true;
         SceneManager.LoadScene("MAIN");  // <Väliaikasesti näin!
     }
 

@@ -155,6 +155,7 @@ public abstract class LEVELCNTRL : MonoBehaviour
 		killsTMpro = GameObject.Find("killamount").GetComponent<TextMeshProUGUI>();
 		killsFlash = GameObject.Find("KillsText");
 		killsFlash.SetActive(false);
+		civEscNumb = GameObject.Find("civEscNumb").GetComponent<Text>();
 		
 	}
 
@@ -198,8 +199,8 @@ public abstract class LEVELCNTRL : MonoBehaviour
 		if (currEvent == RelayEvents.CurrentEvent.EnemyDied)
 		{
 			// The killer code is two digits: 10/11 is the player, 20/21 and 30/31 are the other
-			// shooters, and a trailing 1 marks a headshot. Only code 10 updates the kill counter
-			// text.
+			// shooters, and a trailing 1 marks a headshot. Only the player's kills update the kill
+			// counter text.
 			switch (killer)
 			{
 				case 10:
@@ -210,6 +211,8 @@ public abstract class LEVELCNTRL : MonoBehaviour
 				case 11:
 					kills++;
 					hitHead++;
+					killsFlash.SetActive(true);
+					killsTMpro.text = kills + string.Empty;
 					break;
 				case 20:
 					guyKills++;
@@ -253,7 +256,6 @@ public abstract class LEVELCNTRL : MonoBehaviour
 			{
 				Invoke("ManageEnemies", 0f);
 			}
-			// Assumes civEscNumb has been assigned; it is not set in this class.
 			civEscNumb.text = escaped + "/" + maxEscapes;
 			
 		}

@@ -6,7 +6,7 @@ public class PlayerShoot : MonoBehaviour
 	public enum Gun { sniper, ak47, shotGun };
 	public Gun _gun = Gun.sniper;
 
-	public int sniperTotAmmo = 30;
+	public int sniperTotAmmo = 150;
 	public int ak47TotAmmo = 0;
 	public int shotgunTotAmmo = 0;
 	public int grenadeAmmo = 0;
@@ -42,8 +42,21 @@ public class PlayerShoot : MonoBehaviour
 		shotsMissed++;
 	}
 
+	int Rounds(Gun gun)
+	{
+		return gun == Gun.ak47 ? ak47TotAmmo : gun == Gun.shotGun ? shotgunTotAmmo : sniperTotAmmo;
+	}
+
+	//an empty gun gives way to the first gun that still has rounds
 	bool SpendRound()
 	{
+		if (Rounds(_gun) <= 0)
+			foreach (Gun gun in System.Enum.GetValues(typeof(Gun)))
+				if (Rounds(gun) > 0)
+				{
+					_gun = gun;
+					break;
+				}
 		switch (_gun)
 		{
 			case Gun.ak47:

@@ -3,11 +3,10 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Play;
 
 public class ControlTests
 {
-    static GameManager Gm => GameObject.Find("Game Manager").GetComponent<GameManager>();
-    static Transform Player => GameObject.Find("Player").transform;
 
     [Fact]
     public void PauseStopsGameTimeAndEachResumeBringsItBack()

@@ -3,19 +3,11 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class FightTests
 {
-    static LEVELCNTRL Level => GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
     static PlayerShoot Gun => GameObject.Find("Player").GetComponent<PlayerShoot>();
-    static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
-
-    static List<int> KillCodes()
-    {
-        var codes = new List<int>();
-        RelayEvents.EnemyRemoved += (e, t, killer) => codes.Add(killer);
-        return codes;
-    }
 
     [Fact]
     public void ShotsKillZombiesAndTheLevelCountsThemAndSendsTheNextGroup()
@@ -36,7 +28,7 @@ public class FightTests
         Assert.Equal(new[] { 10, 11, 11, 11 }, codes.Take(4));
         Assert.Equal(4, Level.kills);
         Assert.Equal(3, Level.hitHead);
-        Assert.Equal("1", GameObject.Find("killamount").GetComponent<TextMeshProUGUI>().text);
+        Assert.Equal("4", GameObject.Find("killamount").GetComponent<TextMeshProUGUI>().text);
         Play.Run(2);
         Assert.Equal(3, Enemies.Count);
         Assert.Empty(Play.Errors);
@@ -51,6 +43,18 @@ public class FightTests
         Assert.Equal(1, Gun.shotsMissed);
         Gun.sniperTotAmmo = 0;
         Play.Send("Player", "Shoot");
+        Assert.Equal(1, Gun.shotsFired);
+    }
+
+    [Fact]
+    public void TheLevelsAk47RoundsAreFiredOnceTheSniperIsEmpty()
+    {
+        Play.Load("City_6_friendhunt");
+        Play.Run(0.1f);
+        Gun.sniperTotAmmo = 0;
+        Play.Send("Player", "Shoot");
+        Assert.Equal(PlayerShoot.Gun.ak47, Gun._gun);
+        Assert.Equal(99, Gun.ak47TotAmmo);
         Assert.Equal(1, Gun.shotsFired);
     }
 
@@ -107,6 +111,8 @@ public class FightTests
     public void AZombieThatReachesThePlayerHitsHimAndHisDeathEndsTheGame()
     {
         Play.Load("Forest_walking_b_aksolo");
+        var statsPlace = GameObject.Find("Camera_stats_place").transform;
+        statsPlace.rotation = Quaternion.Euler(30, 45, 0);
         Play.Run(13);
         var player = GameObject.Find("Player");
         player.GetComponent<PlayerManager>().health = 15;
@@ -117,11 +123,13 @@ public class FightTests
 
         Assert.Null(GameObject.Find("Player"));
         Assert.True(GameObject.Find("deadScreen").GetComponent<Animation>().isPlaying);
-        var gameOver = GameObject.Find("Game Manager").GetComponent<GameManager>().gameOver;
+        var gameOver = Gm.gameOver;
         Assert.False(gameOver.activeSelf);
         Play.Run(2.1f);
         Assert.True(gameOver.activeSelf);
-        Assert.Equal(GameObject.Find("Camera_stats_place").transform.position, Camera.main.transform.position);
+        Play.Run(1);
+        Assert.Equal(statsPlace.position, Camera.main.transform.position);
+        Assert.True(Quaternion.Angle(statsPlace.rotation, Camera.main.transform.rotation) < 1);
         Assert.Empty(Play.Errors);
     }
 
@@ -132,8 +140,8 @@ public class FightTests
         Play.Run(1);
         GameObject.Find("FriendBody").GetComponent<AICivilian>().Damage(100);
         Play.Run(0.1f);
-        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameover);
-        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameOver.activeSelf);
+        Assert.True(Gm.gameover);
+        Assert.True(Gm.gameOver.activeSelf);
     }
 
     [Fact]
@@ -149,6 +157,8 @@ public class FightTests
         Play.Run(0.5f);
         Assert.Equal(1, Level.escaped);
         Assert.DoesNotContain(zombie, Level.enemiesList);
-        Assert.True(GameObject.Find("Game Manager").GetComponent<GameManager>().gameover);
+        Assert.True(Gm.gameover);
+        Assert.Equal("1/0", GameObject.Find("Canvas").transform.Find("civEscNumb").GetComponent<UnityEngine.UI.Text>().text);
+        Assert.Empty(Play.Errors);
     }
 }

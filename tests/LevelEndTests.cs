@@ -2,17 +2,16 @@ using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class LevelEndTests
 {
-    static GameManager Gm => GameObject.Find("Game Manager").GetComponent<GameManager>();
-
     /// <summary>Plays City_Level1 as a player would: starts it, then shoots each zombie in the head as it comes.</summary>
     static void PlayCityLevel1ToItsEnd()
     {
         Play.Load("City_Level1_reduced");
         Play.Send("Game Manager", "StartLevel");
-        var level = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+        var level = Level;
         var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
         gun.sniperTotAmmo = 200;
         Camera.main.GetComponent<CameraControl_1>().perlin = 0.3f;
@@ -31,7 +30,7 @@ public class LevelEndTests
         Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("CityLevelsCompleted"));
         string Stat(string n) => Gm.levelStatsPnl.Find(n).GetComponent<TextMeshProUGUI>().text;
-        var level = GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+        var level = Level;
         var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
         Assert.Matches(@"^\d+:\d\d$", Stat("timeN"));
         Assert.Equal(level.kills.ToString(), Stat("killsN"));
@@ -41,6 +40,24 @@ public class LevelEndTests
         Assert.True(level.kills > 10);
         Assert.Equal(1f, Camera.main.GetComponent<CameraControl_1>().perlin);
         Assert.Empty(Play.Errors);
+    }
+
+    [Theory]
+    [InlineData("ContinuosEnemies", 2)]
+    [InlineData("DefenseWalking2", 1)]
+    public void ALevelCompletesAfterTheLastWaveOfItsLastStage(string scene, int lastStage)
+    {
+        Play.Load(scene);
+        Play.Run(0.1f);
+        Level.stage = lastStage;
+        Level.wave = Level.waveFinal;
+        for (int i = 0; i < 200 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
+        {
+            Play.Run(0.5f);
+            foreach (var z in Enemies) Play.ShootAt(z, "Head");
+        }
+        Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
+        Assert.Equal(Level.finalStage, Level.stage);
     }
 
     [Fact]

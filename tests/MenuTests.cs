@@ -24,11 +24,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void WithPressPlaySetTheMainMenuGoesStraightToTheLevelSelect()
+    public void BackFromALevelTheMainMenuGoesStraightToTheLevelSelect()
     {
-        ApplicationModel.pressPlay = true;
-        Play.Load("MAIN");
+        Play.Load("OpenSurvival");
         Play.Run(0.1f);
+        Play.Send("Game Manager", "MainMenu");
+        Play.Run(0.1f);
+        Assert.Equal("MAIN", Scene);
         Assert.True(GameObject.Find("Main Camera").GetComponent<Animator>().GetBool("toLevels"));
         Assert.True(GameObject.Find("Menu UI").GetComponent<Animator>().GetBool("toLevels"));
         Assert.False(ApplicationModel.pressPlay);
@@ -52,7 +54,7 @@ public class MenuTests
     {
         Play.Load("MAIN");
         Play.Send("Game Manager", "StartGame", "Forest_First1_NEW");
-        var loading = GameObject.Find("Game Manager").GetComponent<GameManager>().loadingForest;
+        var loading = Play.Gm.loadingForest;
         for (int i = 0; i < 30 && !loading.activeSelf; i++) Play.Run(1 / 30f);
         Assert.True(loading.activeSelf);
         Assert.Equal("MAIN", Scene);

@@ -2,12 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class PathAndFriendTests
 {
-    static LEVELCNTRL Level => GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
-    static Transform Player => GameObject.Find("Player").transform;
-    static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
     static AIProtector Friend => GameObject.Find("FriendBody").GetComponent<AIProtector>();
 
     static GameObject Spawn(Vector3 at, float speed, AIScript.curGun gun = AIScript.curGun.none)
@@ -122,6 +120,8 @@ public class PathAndFriendTests
         Play.Run(10);
         Assert.Equal(at, Friend.transform.position);
         Assert.Equal(2, Level.currentWP);
+        // The spawn bands are measured from the level's friend, which walks with the friend.
+        Assert.Equal(at, Level.friend.position);
         Friend.Invoke("InterruptWait", 1);
         Play.Run(3);
         Assert.Equal(3, Level.currentWP);
@@ -132,14 +132,29 @@ public class PathAndFriendTests
     {
         Play.Load("OpenSurvival");
         Play.Run(0.5f);
-        var codes = new List<int>();
-        RelayEvents.EnemyRemoved += (e, t, killer) => codes.Add(killer);
+        var codes = KillCodes();
         Friend.damage = 10;
         var zombie = Spawn(Friend.transform.position + new Vector3(-8, 0, 0), 0.05f);
         Play.Run(1);
         Assert.DoesNotContain(zombie, Level.enemiesList);
         Assert.Contains(codes.Last(), new[] { 20, 21 });
         Assert.Equal(1, Level.guyKills);
+    }
+
+    [Fact]
+    public void TheSniperFriendThatTheLevelSwitchesOnShootsZombiesAndItsKillsCountAsItsOwn()
+    {
+        Play.Load("ContinuosEnemies");
+        Play.Run(0.1f);
+        var codes = KillCodes();
+        Level.stage = 1;
+        Level.wave = 0;
+        Level.enemiesNumb = 0;
+        Level.FriendSetEnemies();
+        Assert.True(GameObject.Find("SniperBuddy"));
+        for (int i = 0; i < 60 && Level.girlKills == 0; i++) Play.Run(0.5f);
+        Assert.Contains(codes.First(), new[] { 30, 31 });
+        Assert.Equal(Level.girlKills, codes.Count(c => c / 10 == 3));
     }
 
     [Fact]

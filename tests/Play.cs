@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>Runs the game as the host does, and keeps the errors it logs.</summary>
@@ -34,6 +35,19 @@ public static class Play
     public static void Run(float seconds) => Program.Run(seconds);
     public static void Send(string target, string method, string arg = null) => Program.Send(target, method, arg);
     public static GameObject Find(string name) => Program.Resolve(name);
+    public static LEVELCNTRL Level => GameObject.Find("Game Manager").GetComponent<LEVELCNTRL>();
+    public static GameManager Gm => GameObject.Find("Game Manager").GetComponent<GameManager>();
+    public static Transform Player => GameObject.Find("Player").transform;
+    /// <summary>The zombies that the level has sent and that still stand.</summary>
+    public static List<GameObject> Enemies => Level.enemiesList.Where(e => e && e.activeInHierarchy).ToList();
+
+    /// <summary>The killer code of each enemy death from now on.</summary>
+    public static List<int> KillCodes()
+    {
+        var codes = new List<int>();
+        RelayEvents.EnemyRemoved += (e, t, killer) => codes.Add(killer);
+        return codes;
+    }
 
     /// <summary>Aims at a part of the zombie and fires, waiting (up to 10 s) until nothing stands in the way.</summary>
     public static void ShootAt(GameObject zombie, string part)
