@@ -1,5 +1,6 @@
 // The game's scenes, built in code (there are no scene files): the objects and fields that the scripts find or
-// use. Art and sound are blank placeholders; walls are boxes on layer 0, which is what the AI's sight lines test.
+// use. Art and sound are blank placeholders; walls are boxes on layer 0, which is what the AI's sight lines test, and
+// the ground is a wide box on a layer of its own.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +10,7 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-    public const int PlayerLayer = 9, ZombiePartLayer = 14, TreeLayer = 16, CivilianLayer = 18, IgnoreRaycastLayer = 2;
+    public const int PlayerLayer = 9, ZombiePartLayer = 14, TreeLayer = 16, CivilianLayer = 18, IgnoreRaycastLayer = 2, GroundLayer = 8;
 
     public static readonly string[] ForestLevels = { "Forest_First1_NEW", "Forest_First", "Forest_Firstb_shotgunsolo", "Forest_grouphunt",
         "Forest_grouphunt_b_snipersolo", "Forest_corridordefense", "Forest_walking1", "Forest_walking_b_aksolo", "Forest_uphillTowerdefense",
@@ -88,6 +89,9 @@ public static class Scenes
         return go;
     }
 
+    // The ground the characters stand on: its top at height 0, on a layer that the sight lines don't test.
+    static void Ground() => Box("Ground", new Vector3(0, -0.5f, 0), new Vector3(400, 1, 400), GroundLayer);
+
     static Transform[] Ring(string name, int count, float radius, string tag, Transform parent = null, Vector3 center = default) =>
         Enumerable.Range(0, count).Select(i =>
         {
@@ -128,7 +132,7 @@ public static class Scenes
         With<AIScript>(z, ai =>
         {
             ai.lmask = 1;
-            ai.groundMask = 1;
+            ai.groundMask = 1 << GroundLayer;
             ai.hits = Enumerable.Range(0, 5).Select(i => Clip("hit" + i)).ToArray();
             ai.growls = new[] { Clip("growl0"), Clip("growl1") };
             ai.ak47Fire = Clip("ak47Fire");
@@ -215,6 +219,7 @@ public static class Scenes
         // Between the lines from the player to the spawn points, so every spawn point is in sight of the player.
         Box("Wall", new Vector3(5.7f, 1.5f, 13.9f), new Vector3(3, 3, 3));
         Box("Wall", new Vector3(-13.9f, 1.5f, -5.7f), new Vector3(3, 3, 3));
+        Ground();
         Ring("SpawnPoint", 8, 40, "Respawn");
         Ring("Escape", 2, 60, "wpEscape");
         Nodes();
@@ -290,6 +295,7 @@ public static class Scenes
         With<City_MAP_active>(map, m => m.lockki = lockki);
         var loadingForest = Obj("LoadingForest", ui, active: false);
         var loadingCity = Obj("LoadingCity", ui, active: false);
+        Ground();
         Ring("SpawnPoint", 3, 8, "Respawn");
         var target = Obj("MenuTarget", position: new Vector3(0, 0, 20), tag: "Civilian", layer: CivilianLayer);
         With<CharacterController>(target, c => c.center = new Vector3(0, 1, 0));

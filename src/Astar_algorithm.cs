@@ -98,6 +98,9 @@ public class Astar_algorithm : MonoBehaviour
 		List<Transform> path = new List<Transform> { target };
 		for (int n = to; n >= 0; n = came[n])
 			path.Insert(0, nodes[n].transform);
+		// The walk goes on from where this object stands: a node is dropped while the next one is in clear line.
+		while (path.Count > 1 && Clear(start, path[1].position))
+			path.RemoveAt(0);
 		return path;
 	}
 

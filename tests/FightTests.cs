@@ -145,16 +145,22 @@ public class FightTests
     }
 
     [Fact]
-    public void AZombieThatEscapesIsCountedAndTooManyEscapesEndTheGame()
+    public void AZombieSentToAGroupLocationComesDownAndOneThatEscapesIsCountedAndTooManyEscapesEndTheGame()
     {
-        Play.Load("Forest_walking_b_aksolo");
-        Play.Run(13);
+        Play.Load("Forest_grouphunt");
+        for (int i = 0; i < 300 && Enemies.Count == 0; i++) Play.Run(1 / 30f);
         var zombie = Enemies[0];
+        Assert.True(zombie.transform.position.y > 0.5f);
+        Play.Run(1);
+        Assert.Equal(0, zombie.transform.position.y, 3);
+
+        // Nobody else ends the game meanwhile.
+        GameObject.Find("FriendBody").GetComponent<AICivilian>().health = 100000;
+        Player.GetComponent<PlayerManager>().health = 100000;
         var ai = zombie.GetComponent<AIScript>();
-        ai.SetEscape();
+        Play.Send(zombie.GetInstanceID().ToString(), "SetEscape");
         Assert.NotNull(ai.escLoc);
-        zombie.transform.position = ai.escLoc.position;
-        Play.Run(0.5f);
+        for (int i = 0; i < 300 && Level.escaped == 0; i++) Play.Run(0.5f);
         Assert.Equal(1, Level.escaped);
         Assert.DoesNotContain(zombie, Level.enemiesList);
         Assert.True(Gm.gameover);

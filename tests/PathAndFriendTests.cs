@@ -22,17 +22,21 @@ public class PathAndFriendTests
     }
 
     [Fact]
-    public void AZombieOutOfSightFollowsTheAStarPathOverTheNodesAndNoneLeadsIntoAClosedRoom()
+    public void AZombieOutOfSightWalksTheAStarPathAroundAWallToThePlayerAndNoneLeadsIntoAClosedRoom()
     {
         Play.Load("Forest_walking_b_aksolo");
-        Play.Run(0.1f);
-        var zombie = Spawn(new Vector3(11.4f, 0, 27.8f), 1);
+        var longWall = new GameObject("LongWall");
+        longWall.transform.position = new Vector3(10, 2, 12);
+        longWall.AddComponent<BoxCollider>().size = new Vector3(40, 4, 1);
+        Play.Run(13);
+        Player.GetComponent<PlayerManager>().health = 100000;
+        var zombie = Enemies[0];
+        zombie.transform.position = new Vector3(15, 0, 20);
         var path = zombie.GetComponent<Astar_algorithm>().ExecuteAstar(Player);
         Assert.Equal("node", path[0].tag);
         Assert.Same(Player, path.Last());
-        Play.Run(1);
-        var ai = zombie.GetComponent<AIScript>();
-        Assert.Equal("node", ai._waypoints[0].tag);
+        for (int i = 0; i < 80 && Vector3.Distance(zombie.transform.position, Player.position) > 2; i++) Play.Run(0.5f);
+        Assert.True(Vector3.Distance(zombie.transform.position, Player.position) <= 2);
 
         var room = new GameObject("Room").transform;
         room.position = new Vector3(60, 0, 60);

@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics: axis-aligned sphere and box colliders with layer masks, ray and sphere queries,
-// trigger and collision messages on new overlaps, Rigidbody velocity and CharacterController moves.
+// trigger and collision messages on new overlaps, Rigidbody velocity and CharacterController moves (SimpleMove falls
+// under gravity).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -72,11 +73,18 @@ namespace UnityEngine
         {
             get { var s = transform.lossyScale; return new Vector3(radius * Math.Abs(s.x), height / 2 * Math.Abs(s.y), radius * Math.Abs(s.z)); }
         }
+        float fallSpeed;
         public void Move(Vector3 motion) { if (enabled) transform.position += motion; }
+        /// <summary>Moves along the ground and falls under gravity until it stands on a collider below it.</summary>
         public bool SimpleMove(Vector3 speed)
         {
-            if (enabled) transform.position += new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
-            return true;
+            if (!enabled) return false;
+            transform.position += new Vector3(speed.x, 0, speed.z) * Time.deltaTime;
+            fallSpeed -= Physics.gravity.y * Time.deltaTime;
+            float drop = fallSpeed * Time.deltaTime, room = Physics.RoomBelow(this);
+            if (drop >= room) { drop = room; fallSpeed = 0; }
+            transform.position += Vector3.up * -drop;
+            return fallSpeed == 0;
         }
     }
 
@@ -139,6 +147,17 @@ namespace UnityEngine
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = ~0) =>
             Colliders(layerMask).Where(c => Overlap(c.Center, c.HalfExtents, c.IsSphere, position, new Vector3(radius, radius, radius), true)).ToArray();
+
+        /// <summary>How far a character can drop before it stands on a fixed collider (no trigger, Rigidbody or character:
+        /// characters here walk through each other, so they don't climb on each other either).</summary>
+        internal static float RoomBelow(Collider self)
+        {
+            float best = Mathf.Infinity;
+            foreach (var c in Colliders(~0))
+                if (!c.isTrigger && !(c is CharacterController) && !c.attachedRigidbody && Cast(c, self.Center, -Vector3.up, out float t, out _))
+                    best = Math.Min(best, t);
+            return best - self.HalfExtents.y;
+        }
 
         // A ray that starts inside a collider does not hit it, as in Unity.
         static bool Cast(Collider c, Vector3 o, Vector3 d, out float t, out Vector3 normal)
