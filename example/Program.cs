@@ -41,6 +41,11 @@ public static class Program
                 Send(string.Join(" ", w.Skip(1).Take(n)), w[1 + n], w.Length > 2 + n ? string.Join(" ", w.Skip(2 + n)) : null);
                 break;
             case "touch": Touch(int.Parse(w[1]), w[2], float.Parse(w[3], CultureInfo.InvariantCulture), float.Parse(w[4], CultureInfo.InvariantCulture)); break;
+            case "slide":
+                int k = NameLength(w, 1);
+                Slide(string.Join(" ", w.Skip(1).Take(k)), float.Parse(w[1 + k], CultureInfo.InvariantCulture));
+                break;
+            case "pad": Pad(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture)); break;
             case "aim": Aim(string.Join(" ", w.Skip(1))); break;
             case "list": List(w.Length > 1 ? w[1] : null); break;
             case "show": Show(string.Join(" ", w.Skip(1))); break;
@@ -71,8 +76,8 @@ public static class Program
     public static GameObject Resolve(string key)
     {
         var all = EngineHost.SceneObjects();
-        var go = int.TryParse(key, out int id) ? all.FirstOrDefault(g => g.GetInstanceID() == id)
-            : all.Where(g => g.name == key).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
+        var go = (int.TryParse(key, out int id) ? all.FirstOrDefault(g => g.GetInstanceID() == id) : null)
+            ?? all.Where(g => g.name == key).OrderBy(g => g.activeInHierarchy ? 0 : 1).FirstOrDefault();
         if (go == null) Console.WriteLine("no object " + key);
         return go;
     }
@@ -96,6 +101,23 @@ public static class Program
         fingers[finger] = pos;
         if (p == TouchPhase.Ended || p == TouchPhase.Canceled) fingers.Remove(finger);
         pendingTouches.Add(new Touch { fingerId = finger, phase = p, position = pos, deltaPosition = p == TouchPhase.Began ? Vector2.zero : pos - last });
+    }
+
+    /// <summary>Moves a slider to the value as a finger does: through the values between, each raising onValueChanged.</summary>
+    public static void Slide(string target, float value)
+    {
+        var slider = Resolve(target)?.GetComponent<UnityEngine.UI.Slider>();
+        if (slider == null) { Console.WriteLine("no slider " + target); return; }
+        float from = slider.value;
+        for (int i = 1; i <= 10; i++) slider.value = i == 10 ? value : from + (value - from) * i / 10;
+    }
+
+    /// <summary>A drag on the touchpad for the next frame.</summary>
+    public static void Pad(float dx, float dy)
+    {
+        var pad = GameObject.Find("Touchpad0")?.GetComponent<TouchControlsKit.TCKTouchpad>();
+        if (pad == null) { Console.WriteLine("no touchpad"); return; }
+        pad.Drag(dx, dy);
     }
 
     /// <summary>Turns Player so that the main camera looks at the object's position.</summary>
@@ -123,12 +145,14 @@ public static class Program
     {
         var go = Resolve(target);
         if (go == null) return;
-        Console.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " at " + go.transform.position + " tag " + go.tag + " layer " + go.layer);
+        Console.WriteLine(go.name + (go.activeInHierarchy ? " active" : " inactive") + " at " + go.transform.position + " turned " + go.transform.eulerAngles + " tag " + go.tag + " layer " + go.layer);
         foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
             var fields = c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)
                 .Where(f => f.DeclaringType != typeof(Component) && !f.FieldType.IsArray)
-                .Select(f => f.Name + "=" + Describe(f.GetValue(c)));
+                .Select(f => f.Name + "=" + Describe(f.GetValue(c)))
+                .Concat(c.GetType().GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
+                    .Where(p => p.CanRead && p.CanWrite).Select(p => p.Name + "=" + Describe(p.GetValue(c))));
             Console.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", fields));
         }
     }
@@ -138,6 +162,7 @@ public static class Program
         null => "null",
         UnityEngine.Object o => o ? o.name : "null",
         LayerMask m => m.value.ToString(),
+        Delegate d => d.Method.DeclaringType.Name + "." + d.Method.Name,
         System.Collections.IDictionary d => "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + d[k])) + "}",
         System.Collections.IList l => "[" + string.Join(", ", l.Cast<object>().Select(Describe)) + "]",
         _ => v.ToString(),

@@ -185,7 +185,7 @@ public static class Scenes
         Obj("KillsText", canvas);
         With<Text>(Obj("civEscNumb", canvas));
         With<Animation>(Obj("deadScreen", canvas));
-        With<TouchControlsKit.TCKTouchpad>(Obj("Touchpad0", canvas), t => t.sensitivity = 4);
+        With<TouchControlsKit.TCKTouchpad>(Obj("Touchpad0", canvas), t => { t.sensitivity = 4; t.boundMethod = GameObject.Find("Player").GetComponent<RotatePlayerTPAD>().PlayerRotation; });
         Obj("Cross", canvas);
         Obj("ScopeCross0", canvas, tag: "scopeCross");
         Obj("ScopeCross1", canvas, tag: "scopeCross");
@@ -193,7 +193,10 @@ public static class Scenes
         var zoomSlider = With<Slider>(Obj("ZoomSlider", canvas), s => { s.minValue = 1; s.maxValue = 4; s.value = 1; });
         var sensSlider = With<Slider>(Obj("SensSlider", canvas), s => { s.minValue = 1; s.maxValue = 10; s.value = 4; });
         var scope = Obj("Scope", canvas, active: false);
-        With<Zoom>(Obj("Zoom", canvas), z => { z._slider = zoomSlider; z._sensSlider = sensSlider; z.scopeModel = scope; });
+        var zoom = With<Zoom>(Obj("Zoom", canvas), z => { z._slider = zoomSlider; z._sensSlider = sensSlider; z.scopeModel = scope; });
+        zoomSlider.onValueChanged.AddListener(v => zoom.zoomaa());
+        sensSlider.onValueChanged.AddListener(v => zoom.SensChanged());
+        sensSlider.onValueChanged.AddListener(v => zoom.SaveNewChange());
         var look = Obj("LookArea", canvas);
         var touch = With<touchCntrl>(look);
         With<TouchManager>(look, m => m.touches2Manage = new TouchLogic[] { touch });

@@ -40,7 +40,7 @@ public class touchCntrl : TouchLogic {
 		// after use.
 		for (int i = 0; i < Input.touchCount; i++) 
 		{
-			if(Input.GetTouch(i).fingerId == touch2Watch)
+			if(i == touch2Watch)
 			{
 				break;
 			}

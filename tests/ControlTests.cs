@@ -74,17 +74,35 @@ public class ControlTests
         Assert.Equal(0, look.touch2Watch);
         float yaw = Player.eulerAngles.y;
         Assert.InRange(yaw, 1f, 20f);
+        Program.Touch(1, "moved", 920, 500);
+        Play.Run(1 / 30f);
+        Assert.True(Player.eulerAngles.y > yaw);
+        Assert.Empty(Play.Errors);
     }
 
     [Fact]
-    public void PlayerRotationTurnsThePlayerAndClampsItsPitch()
+    public void ADragOnTheTouchpadTurnsThePlayerLessWithTheZoomUpAndClampsItsPitch()
     {
         Play.Load("OpenSurvival");
         Play.Run(0.1f);
-        var pad = Player.GetComponent<RotatePlayerTPAD>();
-        for (int i = 0; i < 10; i++) pad.PlayerRotation(3, -50);
+        // The pad's sensitivity is 4.
+        for (int i = 0; i < 10; i++)
+        {
+            Program.Pad(0.75f, -12.5f);
+            Play.Run(1 / 30f);
+        }
         Assert.InRange(Player.eulerAngles.x, 79.9f, 80.01f);
         Assert.InRange(Player.eulerAngles.y, 28f, 30f);
+
+        float yaw = Player.eulerAngles.y;
+        Program.Pad(5, 0);
+        Play.Run(1 / 30f);
+        float free = Player.eulerAngles.y - yaw;
+        Program.Slide("ZoomSlider", 4);
+        yaw = Player.eulerAngles.y;
+        Program.Pad(5, 0);
+        Play.Run(1 / 30f);
+        Assert.InRange(Player.eulerAngles.y - yaw, 0.1f, free / 2);
     }
 
     [Fact]
@@ -96,29 +114,23 @@ public class ControlTests
         var pad = GameObject.Find("Touchpad0").GetComponent<TouchControlsKit.TCKTouchpad>();
         var sway = Camera.main.GetComponent<CameraControl_1>();
         Assert.Equal(6, zoom._sensSlider.value);
-        Play.Send("Zoom", "SensChanged");
         Assert.Equal(6, pad.sensitivity);
 
-        zoom._slider.value = 2;
-        Play.Send("Zoom", "zoomaa");
+        Program.Slide("ZoomSlider", 3);
         Assert.True(zoom.scopeModel.activeSelf && sway.scopeOn);
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("scopeCross").Length);
         Assert.Equal(1 / 3.5f, sway.perlin, 4);
-        zoom._slider.value = 3;
-        Play.Send("Zoom", "zoomaa");
         Assert.Equal(20, Camera.main.fieldOfView);
         Assert.Equal(2, pad.sensitivity);
 
-        zoom._slider.value = 1;
-        Play.Send("Zoom", "zoomaa");
+        Program.Slide("ZoomSlider", 1);
         Assert.False(zoom.scopeModel.activeSelf || sway.scopeOn);
         Assert.Equal(60, Camera.main.fieldOfView);
         Assert.Equal(1, sway.perlin, 4);
 
-        zoom._sensSlider.value = 8;
-        Play.Send("Zoom", "SaveNewChange");
+        Program.Slide("SensSlider", 8);
         Play.Load("OpenSurvival", freshPrefs: false);
-        Assert.Equal(8, GameObject.Find("Zoom").GetComponent<Zoom>()._sensSlider.value);
+        Assert.Equal(8, GameObject.Find("Touchpad0").GetComponent<TouchControlsKit.TCKTouchpad>().sensitivity);
     }
 
     [Fact]

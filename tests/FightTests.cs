@@ -100,10 +100,16 @@ public class FightTests
         Assert.Single(EngineHost.SceneObjects(), g => g.name == "GrenadeBox(Clone)");
         Play.Run(5.5f);
         Assert.False(zombie.activeSelf);
-        var again = ObjectPoolController.Instance.GiveZombie(Vector3.zero, Quaternion.identity, 0);
-        Assert.True(again.activeSelf);
-        again.GetComponent<AIScript>().OnCreate(1, 0);
+        // The level sends the body again once another of its type is needed.
+        for (int i = 0; i < 60 && !Enemies.Contains(zombie); i++)
+        {
+            foreach (var z in Enemies) Play.ShootAt(z, "Head");
+            Play.Run(0.5f);
+        }
+        Assert.Contains(zombie, Enemies);
+        var at = zombie.transform.position;
         Play.Run(1);
+        Assert.NotEqual(at, zombie.transform.position);
         Assert.Empty(Play.Errors);
     }
 

@@ -8,16 +8,13 @@ public class PathAndFriendTests
 {
     static AIProtector Friend => GameObject.Find("FriendBody").GetComponent<AIProtector>();
 
-    static GameObject Spawn(Vector3 at, float speed, AIScript.curGun gun = AIScript.curGun.none)
+    /// <summary>A zombie that the level has sent, put where the test needs it.</summary>
+    static GameObject SentZombie(int index, Vector3 at)
     {
-        var z = ObjectPoolController.Instance.GiveZombie(at, Quaternion.LookRotation(Player.position - at), 0);
-        var ai = z.GetComponent<AIScript>();
-        ai.SetHealth(1);
-        ai.SetGun(gun);
-        ai.SetRangeOfSightSqr(900, 900);
-        ai.OnCreate(speed, 0);
-        ai.SetFollowPlayer(1);
-        Level.enemiesList.Add(z);
+        for (int i = 0; i < 300 && Enemies.Count <= index; i++) Play.Run(0.1f);
+        var z = Enemies[index];
+        z.transform.position = at;
+        z.transform.rotation = Quaternion.LookRotation(Player.position - at);
         return z;
     }
 
@@ -57,9 +54,9 @@ public class PathAndFriendTests
     public void AnArmedZombieFiresAtItsTarget(AIScript.curGun gun)
     {
         Play.Load("Forest_walking_b_aksolo");
-        Play.Run(0.1f);
-        var zombie = Spawn(Player.position + new Vector3(0, 0, 8), 0.05f, gun);
+        var zombie = SentZombie(0, Player.position + new Vector3(0, 0, 20));
         var ai = zombie.GetComponent<AIScript>();
+        ai.SetGun(gun);
         Play.Run(5);
         if (gun == AIScript.curGun.rocket)
             Assert.Contains(EngineHost.SceneObjects(), g => g.name == "Explosion(Clone)");
@@ -73,14 +70,13 @@ public class PathAndFriendTests
     public void ARocketHurtsTheZombiesThePlayerAndTheCiviliansInItsRadius()
     {
         Play.Load("OpenSurvival");
-        Play.Run(0.1f);
+        var near = SentZombie(0, Player.position + new Vector3(-4, 0, 0));
+        var far = SentZombie(1, Player.position + new Vector3(-30, 0, 0));
         var friend = GameObject.Find("FriendBody");
         friend.transform.position = Player.position + new Vector3(2, 0, 0);
-        var near = Spawn(Player.position + new Vector3(-2, 0, 0), 0);
-        var far = Spawn(Player.position + new Vector3(-30, 0, 0), 0);
         var from = Player.position + new Vector3(0, 1, 10);
         Object.Instantiate(near.GetComponent<AIScript>().rocket, from, Quaternion.LookRotation(Player.position + Vector3.up - from));
-        Play.Run(1);
+        Play.Run(0.5f);
         Assert.Equal(90, Player.GetComponent<PlayerManager>().health);
         Assert.Equal(90, friend.GetComponent<AICivilian>().health);
         Assert.DoesNotContain(near, Level.enemiesList);
@@ -135,10 +131,10 @@ public class PathAndFriendTests
     public void TheFriendShootsZombiesInRangeAndTheKillCountsAsItsOwn()
     {
         Play.Load("OpenSurvival");
-        Play.Run(0.5f);
+        var zombie = SentZombie(0, new Vector3(-30, 0, 0));
         var codes = KillCodes();
         Friend.damage = 10;
-        var zombie = Spawn(Friend.transform.position + new Vector3(-8, 0, 0), 0.05f);
+        zombie.transform.position = Friend.transform.position + new Vector3(-8, 0, 0);
         Play.Run(1);
         Assert.DoesNotContain(zombie, Level.enemiesList);
         Assert.Contains(codes.Last(), new[] { 20, 21 });

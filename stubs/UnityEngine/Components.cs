@@ -1,5 +1,6 @@
 // Stand-in for Unity's built-in components with no device behind them: Animator (parameters kept), Animation,
-// AudioSource and AudioClip (no sound), ParticleSystem, Renderer and Material, Camera, textures and styles.
+// AudioSource and AudioClip (no sound), ParticleSystem, Renderer and Material, Camera, textures and styles, UI Text,
+// Slider (a change of value raises onValueChanged) and Button, TextMeshProUGUI.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -30,13 +31,8 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool isPlaying;
-        /// <summary>The clip last started, since nothing can be heard here.</summary>
-        public AudioClip lastPlayed;
-
-        public void Stop() => isPlaying = false;
-        public void PlayOneShot(AudioClip clip) => lastPlayed = clip;
+        public void Stop() { }
+        public void PlayOneShot(AudioClip clip) { }
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
     }
 
@@ -79,7 +75,29 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        public float value = 1, minValue = 0, maxValue = 1;
+        public float minValue = 0, maxValue = 1;
+        float current = 1;
+        public readonly SliderEvent onValueChanged = new SliderEvent();
+
+        /// <summary>Kept within minValue..maxValue; a change, from code too, raises onValueChanged.</summary>
+        public float value
+        {
+            get => current;
+            set
+            {
+                value = Mathf.Clamp(value, minValue, maxValue);
+                if (value == current) return;
+                current = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public class SliderEvent
+        {
+            event System.Action<float> listeners;
+            public void AddListener(System.Action<float> call) => listeners += call;
+            public void Invoke(float value) => listeners?.Invoke(value);
+        }
     }
 
     public class Button : MonoBehaviour

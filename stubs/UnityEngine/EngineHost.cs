@@ -73,7 +73,12 @@ namespace UnityEngine
             Time.Advance(dt);
             foreach (var b in LiveBehaviours().Where(b => !b.started)) RunStart(b);
             Physics.Step();
-            foreach (var b in LiveBehaviours()) if (b.live) Call(b, "Update");
+            // One made during another's Start or the physics step starts before its first Update.
+            foreach (var b in LiveBehaviours())
+            {
+                if (b.live && !b.started) RunStart(b);
+                if (b.live) Call(b, "Update");
+            }
             RunInvokes();
             RunCoroutines(false);
             foreach (var b in LiveBehaviours()) if (b.live) Call(b, "OnGUI");
@@ -123,8 +128,9 @@ namespace UnityEngine
             if (building > 0 || go.isPrefab) { go.activeSelfFlag = value; return; }
             if (!value)
             {
-                if (go.activeInHierarchy) Deactivate(go);
+                bool was = go.activeInHierarchy;
                 go.activeSelfFlag = false;
+                if (was) Deactivate(go);
             }
             else
             {

@@ -15,7 +15,8 @@ namespace UnityEngine
     public class Object
     {
         static int nextId;
-        readonly int id = ++nextId;
+        // Objects made at run time get negative ids, as in Unity; no id reads as a name made of digits.
+        readonly int id = --nextId;
         internal bool destroyed;
         public virtual string name { get; set; } = "";
 

@@ -12,17 +12,13 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point, normal;
-        public float distance;
         public Collider collider;
         public Transform transform => collider ? collider.transform : null;
-        public Rigidbody rigidbody => collider ? collider.attachedRigidbody : null;
     }
 
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
     }
 
     public abstract class Collider : Component
@@ -67,7 +63,6 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2f;
-        public bool isGrounded => true;
         internal override Vector3 LocalCenter => center;
         internal override Vector3 HalfExtents
         {
@@ -137,7 +132,7 @@ namespace UnityEngine
                 if (Cast(c, origin, dir, out float t, out var normal) && t <= best)
                 {
                     best = t;
-                    hitInfo = new RaycastHit { collider = c, distance = t, point = origin + dir * t, normal = normal };
+                    hitInfo = new RaycastHit { collider = c, point = origin + dir * t, normal = normal };
                 }
             return hitInfo.collider != null;
         }

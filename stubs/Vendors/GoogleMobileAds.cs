@@ -1,7 +1,6 @@
 // Stand-in for the Google Mobile Ads SDK: a plain ad service with no network. A load gives a blank placeholder ad
 // at once, Show opens and closes it. Its purchase side never grants anything: no purchase flow is run here.
 using System;
-using System.Collections.Generic;
 
 namespace GoogleMobileAds.Api
 {
@@ -27,12 +26,10 @@ namespace GoogleMobileAds.Api
 
     public class AdRequest
     {
-        public List<string> Keywords { get; } = new List<string>();
-
         public class Builder
         {
             readonly AdRequest request = new AdRequest();
-            public Builder AddKeyword(string keyword) { request.Keywords.Add(keyword); return this; }
+            public Builder AddKeyword(string keyword) => this;
             public Builder SetGender(Gender gender) => this;
             public Builder TagForChildDirectedTreatment(bool tag) => this;
             public AdRequest Build() => request;
