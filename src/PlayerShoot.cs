@@ -57,21 +57,15 @@ public class PlayerShoot : MonoBehaviour
 					_gun = gun;
 					break;
 				}
-		switch (_gun)
-		{
-			case Gun.ak47:
-				if (ak47TotAmmo <= 0) return false;
-				ak47TotAmmo--;
-				return true;
-			case Gun.shotGun:
-				if (shotgunTotAmmo <= 0) return false;
-				shotgunTotAmmo--;
-				return true;
-			default:
-				if (sniperTotAmmo <= 0) return false;
-				sniperTotAmmo--;
-				return true;
-		}
+		if (Rounds(_gun) <= 0)
+			return false;
+		if (_gun == Gun.ak47)
+			ak47TotAmmo--;
+		else if (_gun == Gun.shotGun)
+			shotgunTotAmmo--;
+		else
+			sniperTotAmmo--;
+		return true;
 	}
 
 	float Damage()
