@@ -799,9 +799,8 @@ public class AIScript : MonoBehaviour
                                 }
 
                         }
-                        // A* is started toward a freshly drawn random waypoint, which may differ
-                        // from lastWP.
-                        aStartCR = UpdateTrack(waypoints[UnityEngine.Random.Range(0, waypoints.Length)].transform);
+                        // Out of clear line, A* is started toward lastWP, which Walk then follows.
+                        aStartCR = UpdateTrack(lastWP.transform);
                         StartCoroutine(aStartCR);
                         
                     }
@@ -894,7 +893,7 @@ public class AIScript : MonoBehaviour
 
             // A path is dropped for the direct GoingtoWP mode as soon as the waypoint is in clear
             // line of sight.
-            if (!followingPlayer && !Physics.Linecast(lastWP.transform.position, _transform.position + Vector3.up, lmask.value))
+            if (!followingPlayer && lastWP != null && !Physics.Linecast(lastWP.transform.position, _transform.position + Vector3.up, lmask.value))
             {
 
                 moveTarget = lastWP.transform;
@@ -1071,7 +1070,7 @@ public class AIScript : MonoBehaviour
 
         else if (targetDist > attackRange + 2.5f)
         {
-            delFunc = Charge;
+            delFunc = attackType == ATTACK_BIT_PARAM ? (DelFunc)Crawl : Charge;
             _animator.SetBool(attackType, false);
             attacking = false;
             speed = oldSpeed;
@@ -1175,6 +1174,7 @@ public class AIScript : MonoBehaviour
                             enemyLost = false;
                             t1 = Time.time + UnityEngine.Random.Range(3, 5);
                             yield return new WaitForSeconds(1f);
+                            continue;
                         }
                         else if (Time.time > t1)
                         {
@@ -1259,6 +1259,7 @@ public class AIScript : MonoBehaviour
                             enemyLost = false;
                             t2 = Time.time + UnityEngine.Random.Range(3, 5);
                             yield return new WaitForSeconds(1f);
+                            continue;
                         }
                         else if (Time.time > t2)
                         {
@@ -1327,8 +1328,9 @@ public class AIScript : MonoBehaviour
                         if (enemyLost)
                         {
                             enemyLost = false;
-                            t2 = Time.time + UnityEngine.Random.Range(3, 5);
+                            t3 = Time.time + UnityEngine.Random.Range(7, 15);
                             yield return new WaitForSeconds(1f);
+                            continue;
                         }
                         else if (Time.time > t3)
                         {
@@ -1419,7 +1421,9 @@ public class AIScript : MonoBehaviour
         {
             timeDelay = 0f;
             delFunc = Attack;
-            _animator.SetBool(ATTACK_BIT_PARAM, true);
+            attackType = ATTACK_BIT_PARAM;
+            _animator.SetBool(attackType, true);
+            oldSpeed = speed;
         }
 
 
@@ -1778,11 +1782,10 @@ public class AIScript : MonoBehaviour
             GameObject newTarget = null;
             float lowestVal = Mathf.Infinity;
 
-            // With a destroyed fence, only the first four entries are searched. The list must then
-            // hold at least four items.
+            // With a destroyed fence, only the first four entries (at most) are searched.
             if (destroyedFence > 0)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < 4 && i < CivilianMngr.Instance._targets.Count; i++)
                 {
                     GameObject tempTarg = CivilianMngr.Instance._targets[i];
                     if (tempTarg == null)
@@ -1995,7 +1998,7 @@ public class AIScript : MonoBehaviour
                 }
                 // Arrival means within one unit, squared. Speed is saved and set to zero while the
                 // AI holds the spot.
-                if ((curHideWP.position - _transform.position).sqrMagnitude < 1)
+                if (_targetTrans != null && (curHideWP.position - _transform.position).sqrMagnitude < 1)
                 {
                     isHiding = true;
                     visTarget = _targetTrans.transform;
@@ -2011,9 +2014,9 @@ public class AIScript : MonoBehaviour
                     return;
                 }
             }
-            // If the hide no longer blocks the line to the target, it is abandoned and the AI
-            // charges instead.
-            if  (!Physics.Linecast(curHideWP.position + new Vector3(0, 0.3f, 0),
+            // If the target is gone or the hide no longer blocks the line to it, the hide is
+            // abandoned and the AI charges instead.
+            if  (_targetTrans == null || !Physics.Linecast(curHideWP.position + new Vector3(0, 0.3f, 0),
                 _targetTrans.position + new Vector3(0, 0.5f, 0), lmask.value))
             {
                 if (coroutineRunning)
@@ -2051,7 +2054,7 @@ public class AIScript : MonoBehaviour
 
     public void StopHiding()
     {
-        StopCoroutine(Hiding());
+        StopCoroutine("Hiding");
         isHiding = false;
         _animator.SetBool("Idle", false);
         SetCharge();

@@ -72,7 +72,6 @@ public class City_4_roofshootout : LEVELCNTRL {
 						waveFinal = 0;	
 						enemyType = -1;
 						startTime = 4;
-						SetLevelCompleted();
 					}
 
 					StartCoroutine( GetSuitableLocs(startTime) );
@@ -201,7 +200,7 @@ public class City_4_roofshootout : LEVELCNTRL {
 				case 4: // lonely rush
 					startTime = 5;
 					if( wave == 0 ){
-						waveTxt.text = "Stage 4";
+						waveTxt.text = "Stage 5";
 						waveObj.SetActive(true);	
 						maxEnemies = 4;
 						maxEnemyTypes = 7;
@@ -220,16 +219,14 @@ public class City_4_roofshootout : LEVELCNTRL {
 
 						StartCoroutine( CreateEnemy(7,startTime,666, -0.5f, 99999,50) );
 					
-					// Only one enemy is created, but the counter is raised by maxEnemies (4), so
-					// this stage waits on that count rather than on the spawn.
-					enemiesNumb += maxEnemies;
+					// Only one enemy is created, so the counter is raised by one.
+					enemiesNumb += 1;
 
 					phase = 0;
 					if( wave == waveFinal ){
 						wave = 0;
-						// Jumping to finalStage (99) skips case 5. No case matches 99, and top-ups
-						// are blocked by stage < finalStage.
-						stage = finalStage;
+						// Case 5 ends the level once this last wave is cleared.
+						stage++;
 					}
 					else
 						wave++;

@@ -190,7 +190,8 @@ public class GameManager : MonoBehaviour
         //Chartboost interstitial ad        
         ShowInterstitial();
 
-        // Reloading by name resets all scene state.
+        // Reloading by name resets all scene state; time scale is not scene state, so a pause ends here.
+        Time.timeScale = 1;
         SceneManager.LoadScene(SceneManager.GetActiveScene().name);
     }
 

@@ -37,7 +37,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         string adUnitId = "unexpected_platform";
 #endif
 
-        // Create a smart banner at the bottom of the screen.
+        // Create a smart banner at the bottom of the screen, in place of any earlier one.
+        if (bannerView != null) {
+            bannerView.Destroy();
+        }
         bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 
         // Register for ad events.
@@ -62,7 +65,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         string adUnitId = "unexpected_platform";
         #endif
 
-        // Create the main interstitial.
+        // Create the main interstitial, in place of any earlier one.
+        if (interstitial != null) {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         // Register for ad events.
@@ -89,7 +95,10 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
         string adUnitId = "unexpected_platform";
         #endif
 
-        // Create an interstitial.
+        // Create an interstitial, in place of any earlier one.
+        if (interstitial != null) {
+            interstitial.Destroy();
+        }
         interstitial = new InterstitialAd(adUnitId);
 
         // Register for ad events.
@@ -121,7 +130,7 @@ public class GoogleMobileAdsDemoScript : MonoBehaviour
 
     public bool ShowInterstitial()
     {
-        if (this.interstitial.IsLoaded())
+        if (this.interstitial != null && this.interstitial.IsLoaded())
         {
             this.interstitial.Show();
             return true;

@@ -142,8 +142,8 @@ public abstract class LEVELCNTRL : MonoBehaviour
 		// have died, not all of them.
 		civs = gm.GetComponent<CivilianMngr>()._targets.Count-1;
 		player = GameObject.Find("Player").GetComponent<Transform>();
-		// Objects on layer 16 are batched under the TREES object; GetStaticObjects returns null
-		// when none are found.
+		// Objects on layer 16 are batched under the TREES object; GetStaticObjects returns an
+		// empty array when none are found.
 		StaticBatchingUtility.Combine(GetStaticObjects(), GameObject.Find("TREES"));
 		if (friends.Length > 0) {
 			friend = friends[0].GetComponent<Transform>();
@@ -160,7 +160,7 @@ public abstract class LEVELCNTRL : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Collects every object on layer 16 for static batching, or null when there are none.
+	/// Collects every object on layer 16 for static batching, an empty array when there are none.
 	/// </summary>
 	GameObject[] GetStaticObjects()
 	{
@@ -173,7 +173,7 @@ public abstract class LEVELCNTRL : MonoBehaviour
 				treesArray.Add(allGO[i]);
 		}
 		if (treesArray.Count == 0)
-			return null;
+			return new GameObject[0];
 		else
 			return treesArray.ToArray();
 	}

@@ -256,9 +256,8 @@ public class OpenSoloHunt : LEVELCNTRL
 		}
 		else if (phase != phaseFinal && stage < finalStage)
 		{
-			// The refill queues the spawn list update with the old startTime delay, then spawns
-			// after 0.5 s, so the spawn may use the previous list.
-			StartCoroutine(GetSuitableLocs(startTime));
+			// The spawn list is updated at once, before the refill spawns after 0.5 s.
+			GetSuitableLocs();
 			startTime = 0.5f;
 			if (enemyType == 2)
 			{

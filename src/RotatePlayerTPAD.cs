@@ -14,9 +14,10 @@ public class RotatePlayerTPAD : MonoBehaviour {
 				myTransform = transform;
 				cameraTransform = Camera.main.transform;
 				// Starts from the placed orientation. Read angles lie in 0..360, so a start pitch
-				// of -10 reads as 350 and the first clamp turns it into 80.
+				// of -10 reads as 350 and is taken back to -10 before any clamp.
 				oRotation = myTransform.eulerAngles;
 				pitch = oRotation.x;
+				if (pitch > 180f) pitch -= 360f;
 				yaw = oRotation.y;
 		}
 

@@ -143,7 +143,7 @@ public class SHOTTEST : LEVELCNTRL {
 										}
 					
 										enemiesNumb += maxEnemies;
-					
+										phase = 0;
 										if (wave == waveFinal) {
 												wave = 0;
 												stage++;

@@ -133,7 +133,7 @@ public class Zoom : MonoBehaviour
 			scopeModel.SetActive(false);
 			fps_sniper.transform.Translate(Vector3.up);
             Camera.main.fieldOfView = 60;
-            tckPad.sensitivity = rotSpeed - 0.5f;
+            tckPad.sensitivity = rotSpeed;
 			ActivateScopeCross(false);
 		}
 		//%%%%%%%ZOOM PARTS%%%%%%%%%%ZOOM PARTS%%%%%%%%%%ZOOM PARTS%%%%%%%%%%%ZOOM PARTS%%%%%%

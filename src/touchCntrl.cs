@@ -22,6 +22,7 @@ public class touchCntrl : TouchLogic {
 		player = GameObject.Find("Player").GetComponent<Transform>();
 		oRotation = player.eulerAngles;
 		pitch = oRotation.x;
+		if (pitch > 180f) pitch -= 360f;
 		yaw = oRotation.y;
 
 	}
@@ -48,7 +49,7 @@ public class touchCntrl : TouchLogic {
 		}
 		
 		pitch -= Input.GetTouch (index).deltaPosition.y * rotateSpeed * invertPitch * Time.deltaTime;
-		yaw += Input.GetTouch (index).deltaPosition.x * rotateSpeed * invertPitch* Time.deltaTime;         
+		yaw += Input.GetTouch (index).deltaPosition.x * rotateSpeed * Time.deltaTime;         
 		index = 0;
 		// Pitch stays within ±80 degrees, so the view cannot tip over the vertical.
 		pitch = Mathf.Clamp (pitch,-80,80);

@@ -31,6 +31,7 @@ public class ControlTests
     [Theory]
     [InlineData("PauseMenu", "MainManu", "menu")]
     [InlineData("Game Manager", "MainMenu", "MAIN")]
+    [InlineData("Game Manager", "RestartLevel", "OpenSurvival")]
     public void TheMenuButtonsOfALevelRestoreTimeAndLoadTheirMenu(string target, string method, string scene)
     {
         Play.Load("OpenSurvival");
@@ -127,6 +128,7 @@ public class ControlTests
         Assert.False(zoom.scopeModel.activeSelf || sway.scopeOn);
         Assert.Equal(60, Camera.main.fieldOfView);
         Assert.Equal(1, sway.perlin, 4);
+        Assert.Equal(6, pad.sensitivity);
 
         Program.Slide("SensSlider", 8);
         Play.Load("OpenSurvival", freshPrefs: false);

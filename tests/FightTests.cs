@@ -140,6 +140,40 @@ public class FightTests
     }
 
     [Fact]
+    public void ACrawlingZombieBitesWhenCloseAndStopsBitingWhenThePlayerGetsAway()
+    {
+        Play.Load("Forest_walking_b_aksolo");
+        Play.Run(13);
+        Player.GetComponent<PlayerManager>().health = 100000;
+        var zombie = Enemies[0];
+        zombie.transform.position = Player.position + new Vector3(0, 0, 0.7f);
+        zombie.transform.rotation = Quaternion.Euler(0, 180, 0);
+        var animator = zombie.GetComponent<Animator>();
+        zombie.GetComponent<AIScript>().SetCrawl();
+        for (int i = 0; i < 20 && !animator.GetBool("Hit"); i++) Play.Run(0.1f);
+        Assert.True(animator.GetBool("Hit"));
+        Player.position += new Vector3(0, 0, -10);
+        Play.Run(0.5f);
+        Assert.False(animator.GetBool("Hit"));
+        Assert.False(animator.GetBool("hitHand"));
+        Assert.Empty(Play.Errors);
+    }
+
+    [Fact]
+    public void WithTheFenceDownAZombieStillPicksItsTargetFromAListOfFewerThanFour()
+    {
+        AIScript.destroyedFence = 1;
+        try
+        {
+            Play.Load("OpenSurvival");
+            for (int i = 0; i < 300 && Enemies.Count == 0; i++) Play.Run(0.1f);
+            Assert.Same(GameObject.Find("FriendBody"), Enemies[0].GetComponent<AIScript>()._target);
+            Assert.Empty(Play.Errors);
+        }
+        finally { AIScript.destroyedFence = 0; }
+    }
+
+    [Fact]
     public void CiviliansKilledUpToTheLimitEndTheGame()
     {
         Play.Load("OpenSurvival");

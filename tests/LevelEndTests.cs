@@ -61,6 +61,30 @@ public class LevelEndTests
     }
 
     [Fact]
+    public void TheRoofShootoutStartsWithItsFirstWaveAndEndsAfterItsLoneRushes()
+    {
+        Play.Load("City_4_roofshootout");
+        Play.Run(6);
+        Assert.Equal(1, Level.stage);
+        Assert.False(Gm.levelStatsPnl.gameObject.activeSelf);
+        Assert.False(PlayerPrefs.HasKey("ForestLevelsCompleted"));
+
+        Play.Load("City_4_roofshootout");
+        Play.Run(0.1f);
+        Player.GetComponent<PlayerManager>().health = 100000;
+        Level.stage = 4;
+        Play.Run(1);
+        Assert.Equal("Stage 5", Level.waveTxt.text);
+        for (int i = 0; i < 200 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
+        {
+            Play.Run(0.5f);
+            foreach (var z in Enemies) Play.ShootAt(z, "Head");
+        }
+        Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
+        Assert.Equal(2, Level.kills);
+    }
+
+    [Fact]
     public void NextLevelShowsTheInterstitialAndLoadsTheNextLevelOfItsList()
     {
         Play.Load("City_Level1_reduced");

@@ -99,6 +99,61 @@ public class PathAndFriendTests
         Assert.Equal(awaySight, away.GetComponent<AIScript>().rangeOfSight);
     }
 
+    /// <summary>A box on layer 0, which the AI's sight lines test.</summary>
+    static GameObject Wall(Vector3 at, Vector3 size)
+    {
+        var wall = new GameObject("CoverWall");
+        wall.transform.position = at;
+        wall.AddComponent<BoxCollider>().size = size;
+        return wall;
+    }
+
+    [Fact]
+    public void AZombieHidesBehindCoverLeavesItWhenItSeesItsTargetAndDropsCoverWhenTheTargetDies()
+    {
+        Play.Load("OpenSurvival");
+        Level.getPlayerMult = 1000;
+        Level.civs = 99;
+        Player.GetComponent<PlayerManager>().health = 100000;
+        Friend.enabled = false;
+        var friend = Friend.transform;
+        friend.GetComponent<AICivilian>().health = 100000;
+        var f = new Vector3(20, 0, -20);
+        friend.position = f;
+        var zombie = SentZombie(0, f + new Vector3(0, 0, -15));
+        zombie.transform.rotation = Quaternion.LookRotation(Vector3.forward);
+        var ai = zombie.GetComponent<AIScript>();
+        var cover1 = Wall(f + new Vector3(3, 1, -3), new Vector3(2, 2, 2));
+        Wall(f + new Vector3(-3, 1, -3), new Vector3(2, 2, 2));
+        var hide1 = new GameObject("Hide1");
+        hide1.transform.position = f + new Vector3(5, 0, -5);
+        var hide2 = new GameObject("Hide2");
+        hide2.transform.position = f + new Vector3(-5, 0, -5);
+        ai.WPHides = new[] { hide1 };
+        for (int i = 0; i < 50 && ai.curHideWP == null; i++) { ai.LocateHide(); Play.Run(0.1f); }
+        Assert.Same(hide1.transform, ai.curHideWP);
+        for (int i = 0; i < 300 && !ai.isHiding; i++) Play.Run(0.1f);
+        Assert.True(ai.isHiding);
+
+        // The friend comes into sight: the zombie leaves cover at once, and its hiding timer is over with it.
+        cover1.transform.position += new Vector3(0, 50, 0);
+        for (int i = 0; i < 10 && ai.isHiding; i++) Play.Run(0.1f);
+        Assert.False(ai.isHiding);
+        ai.WPHides = new[] { hide1, hide2 };
+        ai.LocateHide();
+        Assert.Same(hide2.transform, ai.curHideWP);
+        ai.speed = 0.01f;
+        Play.Run(10);
+        Assert.Same(hide2.transform, ai.curHideWP);
+
+        // The friend dies on the way: the cover is given up.
+        friend.GetComponent<AICivilian>().Damage(100000);
+        Play.Run(0.5f);
+        Assert.Null(ai.curHideWP);
+        Assert.Empty(Mutilator.Instance.takenHides);
+        Assert.Empty(Play.Errors);
+    }
+
     [Fact]
     public void TheLevelMovesOnWhenTheFriendReachesItsWaypoint()
     {

@@ -128,9 +128,13 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
+            var started = EngineHost.StartCoroutine(this, (IEnumerator)m.Invoke(this, null));
+            if (started != null) started.MethodName = methodName;
+            return started;
         }
         public void StopCoroutine(IEnumerator routine) => EngineHost.StopCoroutines(this, c => c.Routine == routine);
+        /// <summary>Stops the coroutines that StartCoroutine(string) started under that name.</summary>
+        public void StopCoroutine(string methodName) => EngineHost.StopCoroutines(this, c => c.MethodName == methodName);
         public void StopAllCoroutines() => EngineHost.StopCoroutines(this, c => true);
     }
 
@@ -138,6 +142,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour Owner;
         internal IEnumerator Routine;
+        internal string MethodName;
         internal bool Done;
         internal object Waiting;
         internal float ResumeAt;

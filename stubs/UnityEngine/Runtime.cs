@@ -124,8 +124,12 @@ namespace UnityEngine
 
     public static class StaticBatchingUtility
     {
-        /// <summary>Batching is a rendering optimisation: nothing to do without a renderer.</summary>
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot) { }
+        /// <summary>Batching is a rendering optimisation: nothing to do without a renderer. Unity walks the given
+        /// array, so a null one throws there as here.</summary>
+        public static void Combine(GameObject[] gos, GameObject staticBatchRoot)
+        {
+            if (gos == null) throw new NullReferenceException("Object reference not set to an instance of an object");
+        }
     }
 }
 
