@@ -16,8 +16,7 @@ public class RotatePlayerTPAD : MonoBehaviour {
 				// Starts from the placed orientation. Read angles lie in 0..360, so a start pitch
 				// of -10 reads as 350 and is taken back to -10 before any clamp.
 				oRotation = myTransform.eulerAngles;
-				pitch = oRotation.x;
-				if (pitch > 180f) pitch -= 360f;
+				pitch = Mathf.DeltaAngle(0f, oRotation.x);
 				yaw = oRotation.y;
 		}
 

@@ -21,8 +21,7 @@ public class touchCntrl : TouchLogic {
 		cam = GameObject.Find("Main Camera").GetComponent<Transform>();
 		player = GameObject.Find("Player").GetComponent<Transform>();
 		oRotation = player.eulerAngles;
-		pitch = oRotation.x;
-		if (pitch > 180f) pitch -= 360f;
+		pitch = Mathf.DeltaAngle(0f, oRotation.x);
 		yaw = oRotation.y;
 
 	}

@@ -1,4 +1,3 @@
-using System.Linq;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -6,21 +5,24 @@ using static Play;
 
 public class LevelEndTests
 {
+    /// <summary>Every half second (up to that many times) shoots each standing zombie in the head, until the stats show.</summary>
+    static void ShootZombiesUntilTheStatsShow(int halfSeconds)
+    {
+        for (int i = 0; i < halfSeconds && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
+        {
+            Play.Run(0.5f);
+            foreach (var z in Enemies) Play.ShootAt(z, "Head");
+        }
+    }
+
     /// <summary>Plays City_Level1 as a player would: starts it, then shoots each zombie in the head as it comes.</summary>
     static void PlayCityLevel1ToItsEnd()
     {
         Play.Load("City_Level1_reduced");
         Play.Send("Game Manager", "StartLevel");
-        var level = Level;
-        var gun = GameObject.Find("Player").GetComponent<PlayerShoot>();
-        gun.sniperTotAmmo = 200;
+        GameObject.Find("Player").GetComponent<PlayerShoot>().sniperTotAmmo = 200;
         Camera.main.GetComponent<CameraControl_1>().perlin = 0.3f;
-        for (int i = 0; i < 600 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
-        {
-            Play.Run(0.5f);
-            foreach (var z in level.enemiesList.Where(e => e && e.activeInHierarchy).ToList())
-                Play.ShootAt(z, "Head");
-        }
+        ShootZombiesUntilTheStatsShow(600);
     }
 
     [Fact]
@@ -51,11 +53,7 @@ public class LevelEndTests
         Play.Run(0.1f);
         Level.stage = lastStage;
         Level.wave = Level.waveFinal;
-        for (int i = 0; i < 200 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
-        {
-            Play.Run(0.5f);
-            foreach (var z in Enemies) Play.ShootAt(z, "Head");
-        }
+        ShootZombiesUntilTheStatsShow(200);
         Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
         Assert.Equal(Level.finalStage, Level.stage);
     }
@@ -75,11 +73,7 @@ public class LevelEndTests
         Level.stage = 4;
         Play.Run(1);
         Assert.Equal("Stage 5", Level.waveTxt.text);
-        for (int i = 0; i < 200 && !Gm.levelStatsPnl.gameObject.activeSelf; i++)
-        {
-            Play.Run(0.5f);
-            foreach (var z in Enemies) Play.ShootAt(z, "Head");
-        }
+        ShootZombiesUntilTheStatsShow(200);
         Assert.True(Gm.levelStatsPnl.gameObject.activeSelf);
         Assert.Equal(2, Level.kills);
     }

@@ -18,13 +18,20 @@ public class PathAndFriendTests
         return z;
     }
 
+    /// <summary>A box on layer 0, which the AI's sight lines test.</summary>
+    static GameObject Wall(Vector3 at, Vector3 size)
+    {
+        var wall = new GameObject("Wall");
+        wall.transform.position = at;
+        wall.AddComponent<BoxCollider>().size = size;
+        return wall;
+    }
+
     [Fact]
     public void AZombieOutOfSightWalksTheAStarPathAroundAWallToThePlayerAndNoneLeadsIntoAClosedRoom()
     {
         Play.Load("Forest_walking_b_aksolo");
-        var longWall = new GameObject("LongWall");
-        longWall.transform.position = new Vector3(10, 2, 12);
-        longWall.AddComponent<BoxCollider>().size = new Vector3(40, 4, 1);
+        Wall(new Vector3(10, 2, 12), new Vector3(40, 4, 1));
         Play.Run(13);
         Player.GetComponent<PlayerManager>().health = 100000;
         var zombie = Enemies[0];
@@ -39,11 +46,7 @@ public class PathAndFriendTests
         room.position = new Vector3(60, 0, 60);
         foreach (var (at, size) in new[] { (new Vector3(2, 1, 0), new Vector3(1, 4, 5)), (new Vector3(-2, 1, 0), new Vector3(1, 4, 5)),
                                            (new Vector3(0, 1, 2), new Vector3(5, 4, 1)), (new Vector3(0, 1, -2), new Vector3(5, 4, 1)) })
-        {
-            var wall = new GameObject("RoomWall");
-            wall.transform.position = room.position + at;
-            wall.AddComponent<BoxCollider>().size = size;
-        }
+            Wall(room.position + at, size);
         Assert.Null(zombie.GetComponent<Astar_algorithm>().ExecuteAstar(room));
     }
 
@@ -97,15 +100,6 @@ public class PathAndFriendTests
         Play.ShootAt(hit, "Abs");
         Assert.Equal(50000f, nearby.GetComponent<AIScript>().rangeOfSight);
         Assert.Equal(awaySight, away.GetComponent<AIScript>().rangeOfSight);
-    }
-
-    /// <summary>A box on layer 0, which the AI's sight lines test.</summary>
-    static GameObject Wall(Vector3 at, Vector3 size)
-    {
-        var wall = new GameObject("CoverWall");
-        wall.transform.position = at;
-        wall.AddComponent<BoxCollider>().size = size;
-        return wall;
     }
 
     [Fact]
