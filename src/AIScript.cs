@@ -1139,9 +1139,9 @@ public class AIScript : MonoBehaviour
     IEnumerator Firing()
     {
         
-        float t1;
-        float  t2; 
-        float t3;
+        float m60BurstEnd;
+        float ak47BurstEnd;
+        float rocketBurstEnd;
         switch (_gunn)
         {
             case curGun.m60:
@@ -1150,7 +1150,7 @@ public class AIScript : MonoBehaviour
                 yield return new WaitForSeconds(1f);
                 // The int Range excludes the maximum, so a burst lasts 3 or 4 seconds after a
                 // one-second wind-up.
-                t1 = Time.time + UnityEngine.Random.Range(3, 5);
+                m60BurstEnd = Time.time + UnityEngine.Random.Range(3, 5);
                 while (_targetTrans)
                 {
 
@@ -1172,11 +1172,11 @@ public class AIScript : MonoBehaviour
                         if (enemyLost)
                         {
                             enemyLost = false;
-                            t1 = Time.time + UnityEngine.Random.Range(3, 5);
+                            m60BurstEnd = Time.time + UnityEngine.Random.Range(3, 5);
                             yield return new WaitForSeconds(1f);
                             continue;
                         }
-                        else if (Time.time > t1)
+                        else if (Time.time > m60BurstEnd)
                         {
                             break;
                         }
@@ -1238,7 +1238,7 @@ public class AIScript : MonoBehaviour
                 break;
             case curGun.ak47:
                 yield return new WaitForSeconds(1f);
-                t2 = Time.time + UnityEngine.Random.Range(3, 5);
+                ak47BurstEnd = Time.time + UnityEngine.Random.Range(3, 5);
                 while (_targetTrans)
                 {
 
@@ -1257,11 +1257,11 @@ public class AIScript : MonoBehaviour
                         if (enemyLost)
                         {
                             enemyLost = false;
-                            t2 = Time.time + UnityEngine.Random.Range(3, 5);
+                            ak47BurstEnd = Time.time + UnityEngine.Random.Range(3, 5);
                             yield return new WaitForSeconds(1f);
                             continue;
                         }
-                        else if (Time.time > t2)
+                        else if (Time.time > ak47BurstEnd)
                         {
                             break;
                         }
@@ -1309,7 +1309,7 @@ public class AIScript : MonoBehaviour
             case curGun.rocket:
                 yield return new WaitForSeconds(2f);
                 // A rocket burst lasts 7 to 14 whole seconds after a two-second wind-up.
-                t3 = Time.time + UnityEngine.Random.Range(7, 15);
+                rocketBurstEnd = Time.time + UnityEngine.Random.Range(7, 15);
                 while (_targetTrans)
                 {
 
@@ -1328,11 +1328,11 @@ public class AIScript : MonoBehaviour
                         if (enemyLost)
                         {
                             enemyLost = false;
-                            t3 = Time.time + UnityEngine.Random.Range(7, 15);
+                            rocketBurstEnd = Time.time + UnityEngine.Random.Range(7, 15);
                             yield return new WaitForSeconds(1f);
                             continue;
                         }
-                        else if (Time.time > t3)
+                        else if (Time.time > rocketBurstEnd)
                         {
                             break;
                         }

@@ -5,23 +5,23 @@ public class MainMenus : MonoBehaviour
 	GameObject _playMenu;
 	GameObject _mainMenu;
 	string[] Level1Acts;
-	private GameObject[] _l;
+	private GameObject[] _locked;
 	private string _currentAct;
 
 	void Start()
 	{
 		_playMenu = GameObject.Find("PlayMenu");
 		_mainMenu = GameObject.Find("MainMenu");
-		_l = GameObject.FindGameObjectsWithTag("locked");
+		_locked = GameObject.FindGameObjectsWithTag("locked");
 
 		_currentAct = SaveAndLoad.cntrl.Load();
-		for (int i = 0; i < _l.Length; i++)
+		for (int i = 0; i < _locked.Length; i++)
 		{
 			// Ordinal string comparison, so each locked marker whose parent name sorts at or
 			// before the saved act is removed.
-			if (string.Compare(_l[i].transform.parent.name, _currentAct) <= 0)
+			if (string.Compare(_locked[i].transform.parent.name, _currentAct) <= 0)
 			{
-				Destroy(_l[i]);
+				Destroy(_locked[i]);
 			}
 
 		}
