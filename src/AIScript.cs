@@ -784,11 +784,9 @@ public class AIScript : MonoBehaviour
                         if (lastWP!= null)
                         {
                             
-                                Vector3 lastwpcast = lastWP.transform.position;
-                                Vector3 _transformcast = _transform.position + Vector3.up;
                                 // With a clear line from the waypoint to chest height, the AI
                                 // walks straight there through GoingtoWP instead of running A*.
-                                if (!Physics.Linecast(lastwpcast, _transformcast, lmask.value))
+                                if (!Physics.Linecast(lastWP.transform.position, _transform.position + Vector3.up, lmask.value))
                                 {
                                     idleOn = false;
                                     _animator.SetBool("Idle", false);
@@ -1552,8 +1550,7 @@ public class AIScript : MonoBehaviour
 
                 // Pitch and roll are cleared before crawling, keeping only the yaw. AdjustCrawl
                 // then tilts the body from a level start.
-                Vector3 _euler = _transform.rotation.eulerAngles;
-                zeroVec.y = _euler.y;
+                zeroVec.y = _transform.rotation.eulerAngles.y;
                 _transform.rotation = Quaternion.Euler(zeroVec);
                 _animator.SetBool("Crawl", true);
             }

@@ -249,8 +249,7 @@ public class DefenseOpenWalking : LEVELCNTRL
 	/// </summary>
 	public override void WaypointReached()
 	{
-		int _currWp = currentWP;
-		switch(_currWp)
+		switch(currentWP)
 		{
 		case 1:
 			break;

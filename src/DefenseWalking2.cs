@@ -148,8 +148,7 @@ public class DefenseWalking2 : LEVELCNTRL
 	}
 	public override void WaypointReached()
 	{
-		int _currWp = currentWP;
-		switch(_currWp)
+		switch(currentWP)
 		{
 		case 1:
 			ManageEnemies();

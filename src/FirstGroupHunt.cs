@@ -211,8 +211,7 @@ public class FirstGroupHunt : LEVELCNTRL
 	}
 	public override void WaypointReached()
 	{
-		int _currWp = currentWP;
-		switch(_currWp)
+		switch(currentWP)
 		{
 		case 1:
 			// The friend's speed is set half a second after waypoint 1.

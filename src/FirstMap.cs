@@ -118,8 +118,7 @@ public class FirstMap : LEVELCNTRL
 	}
 	public override void WaypointReached()
 	{
-		int _currWp = currentWP;
-		switch( _currWp)
+		switch(currentWP)
 		{
 		case 3:
 			friends[0].transform.GetChild(0).gameObject.GetComponent<AIProtector>().SetWaitTime(999, 999);

@@ -166,8 +166,7 @@ public abstract class LEVELCNTRL : MonoBehaviour
 	{
 		GameObject[] allGO = FindObjectsOfType(typeof(GameObject)) as GameObject[];
 		List<GameObject> treesArray = new List<GameObject>();
-		int lkm = allGO.Length;
-		for (int i = 0; i < lkm; i++)
+		for (int i = 0; i < allGO.Length; i++)
 		{
 			if (allGO[i].layer == 16)
 				treesArray.Add(allGO[i]);
