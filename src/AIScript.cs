@@ -381,7 +381,7 @@ public class AIScript : MonoBehaviour
 
         
         StartCoroutine(PlayGrowl());
-        InvokeRepeating("PlayGrowl", 1f, (float)UnityEngine.Random.Range(10, 20));
+        InvokeRepeating("PlayGrowl", 1f, UnityEngine.Random.Range(10, 20));
 
         ScanTargets();
     }
@@ -1653,7 +1653,7 @@ public class AIScript : MonoBehaviour
         {
             aSource.PlayOneShot(growls[UnityEngine.Random.Range(0, growls.Length)]);
 
-            yield return new WaitForSeconds((float)UnityEngine.Random.Range(7, 12));
+            yield return new WaitForSeconds(UnityEngine.Random.Range(7, 12));
         }
     }
     float timeDelay;
@@ -1987,11 +1987,8 @@ public class AIScript : MonoBehaviour
                 }
                 if (coroutineRunning)
                 {
-                    if (coroutineRunning)
-                    { 
-                        StopCoroutine(aStartCR);
-                        coroutineRunning = false;
-                    }
+                    StopCoroutine(aStartCR);
+                    coroutineRunning = false;
                 }
                 // Arrival means within one unit, squared. Speed is saved and set to zero while the
                 // AI holds the spot.

@@ -21,7 +21,7 @@ public class GUIAspectRatioScale : MonoBehaviour
     void SetScale()
     {
 
-        widthHeightRatio = (float)Screen.width / (float)Screen.height;
+        widthHeightRatio = (float)Screen.width / Screen.height;
         // Only y follows the aspect ratio: on a 1920x1080 screen (ratio 1.78), 0.1 becomes about
         // 0.178.
         myTrans.localScale = new Vector3(scaleOnRatio1.x, (widthHeightRatio) * scaleOnRatio1.y, 1);//jos pienempi tabletti, skaalaus olisi scaleOnRatio1.x!
