@@ -165,16 +165,16 @@ public abstract class LEVELCNTRL : MonoBehaviour
 	GameObject[] GetStaticObjects()
 	{
 		GameObject[] allGO = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-		List<GameObject> treesArray = new List<GameObject>();
+		List<GameObject> trees = new List<GameObject>();
 		for (int i = 0; i < allGO.Length; i++)
 		{
 			if (allGO[i].layer == 16)
-				treesArray.Add(allGO[i]);
+				trees.Add(allGO[i]);
 		}
-		if (treesArray.Count == 0)
+		if (trees.Count == 0)
 			return new GameObject[0];
 		else
-			return treesArray.ToArray();
+			return trees.ToArray();
 	}
 
 	void OnEnable()
