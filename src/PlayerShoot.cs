@@ -42,9 +42,10 @@ public class PlayerShoot : MonoBehaviour
 		shotsMissed++;
 	}
 
-	int Rounds(Gun gun)
+	//the rounds left for a gun, as the field that holds them
+	ref int Rounds(Gun gun)
 	{
-		return gun == Gun.ak47 ? ak47TotAmmo : gun == Gun.shotGun ? shotgunTotAmmo : sniperTotAmmo;
+		return ref gun == Gun.ak47 ? ref ak47TotAmmo : ref gun == Gun.shotGun ? ref shotgunTotAmmo : ref sniperTotAmmo;
 	}
 
 	//an empty gun gives way to the first gun that still has rounds
@@ -59,12 +60,7 @@ public class PlayerShoot : MonoBehaviour
 				}
 		if (Rounds(_gun) <= 0)
 			return false;
-		if (_gun == Gun.ak47)
-			ak47TotAmmo--;
-		else if (_gun == Gun.shotGun)
-			shotgunTotAmmo--;
-		else
-			sniperTotAmmo--;
+		Rounds(_gun)--;
 		return true;
 	}
 
